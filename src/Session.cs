@@ -328,7 +328,7 @@ namespace Jaldelio.NCryptoki
 			if (rv != 0) {
 				throw new CryptokiException(rv);
 			}
-			return (Key)CryptokiObject.Instantiate(m_session, hKey, m_cryptoki);
+			return (Key)CryptokiObject.ConstructObject(m_session, hKey, m_cryptoki);
 			
 		}
 		
@@ -340,7 +340,7 @@ namespace Jaldelio.NCryptoki
 			if (rv != 0) {
 				throw new CryptokiException(rv);
 			}
-			return (Key)CryptokiObject.Instantiate(m_session, hKey, m_cryptoki);
+			return (Key)CryptokiObject.ConstructObject(m_session, hKey, m_cryptoki);
 		}
 		
 		public Key[] GenerateKeyPair(Mechanism mech, CryptokiCollection attListPub, CryptokiCollection attListPri)
@@ -352,8 +352,8 @@ namespace Jaldelio.NCryptoki
 				throw new CryptokiException(rv);
 			}
 			Key[] keys = new Key[2];
-			keys[0] = (Key)CryptokiObject.Instantiate(m_session, hPubKey, m_cryptoki);
-			keys[1] = (Key)CryptokiObject.Instantiate(m_session, hPriKey, m_cryptoki);
+			keys[0] = (Key)CryptokiObject.ConstructObject(m_session, hPubKey, m_cryptoki);
+			keys[1] = (Key)CryptokiObject.ConstructObject(m_session, hPriKey, m_cryptoki);
 			return keys;
 		}
 		

@@ -15,23 +15,23 @@ namespace Jaldelio.NCryptoki
 		
 		public bool Token
 		{
-			get { return (bool)this.Attributes[AttributeType.CKA_TOKEN].AttributeValue; }
+			get { return (bool)this.Attributes[ObjectAttribute.CKA_TOKEN].AttributeValue; }
 		}
 		
 		public string Label
 		{
-			get { return (string)Attributes[AttributeType.CKA_LABEL].AttributeValue; }
+			get { return (string)Attributes[ObjectAttribute.CKA_LABEL].AttributeValue; }
 		}
 		
 		public bool Private
 		{
-			get { return (bool)this.Attributes[AttributeType.CKA_PRIVATE].AttributeValue; }
+			get { return (bool)this.Attributes[ObjectAttribute.CKA_PRIVATE].AttributeValue; }
 		}
 		
 		public bool Modifiable
 		{
 			get
-			{ return (bool)this.Attributes[AttributeType.CKA_MODIFIABLE].AttributeValue; }
+			{ return (bool)this.Attributes[ObjectAttribute.CKA_MODIFIABLE].AttributeValue; }
 		}
 		
 		#endregion

@@ -32,7 +32,7 @@ namespace Jaldelio.NCryptoki
 					throw new CryptokiException(rv);
 				}
 				foreach (int type in mechanisms) {
-					mechList.Add(new MechanismInfo(m_slotID, type, m_cryptoki));
+					mechList.AddMechanism(new MechanismInfo(m_slotID, type, m_cryptoki));
 				}
 				return mechList;
 			}

@@ -14,17 +14,17 @@ namespace Jaldelio.NCryptoki
 		#region IX509AttributeCertificate Members
 		public byte[] ACIssuer
 		{
-			get { return (byte[])Attributes[AttributeType.CKA_AC_ISSUER].AttributeValue; }
+			get { return (byte[])Attributes[ObjectAttribute.CKA_AC_ISSUER].AttributeValue; }
 		}
 		
 		public byte[] Owner
 		{
-			get { return (byte[])Attributes[AttributeType.CKA_OWNER].AttributeValue; }
+			get { return (byte[])Attributes[ObjectAttribute.CKA_OWNER].AttributeValue; }
 		}
 		
 		public byte[] AttributeTypes
 		{
-			get { return (byte[])Attributes[AttributeType.CKA_ATTR_TYPES].AttributeValue; }
+			get { return (byte[])Attributes[ObjectAttribute.CKA_ATTR_TYPES].AttributeValue; }
 		}
 
 		#endregion

@@ -16,17 +16,17 @@ namespace Jaldelio.NCryptoki
 		
 		public byte[] Issuer
 		{
-			get { return (byte[])Attributes[AttributeType.CKA_ISSUER].AttributeValue ; }
+			get { return (byte[])Attributes[ObjectAttribute.CKA_ISSUER].AttributeValue ; }
 		}
 		
 		public byte[] Subject
 		{
-			get { return (byte[])Attributes[AttributeType.CKA_SUBJECT].AttributeValue ; }
+			get { return (byte[])Attributes[ObjectAttribute.CKA_SUBJECT].AttributeValue ; }
 		}
 		
 		public byte[] ID
 		{
-			get { return (byte[])Attributes[AttributeType.CKA_ID].AttributeValue ; }
+			get { return (byte[])Attributes[ObjectAttribute.CKA_ID].AttributeValue ; }
 		}
 		
 		#endregion

@@ -8,7 +8,7 @@ namespace Jaldelio.NCryptoki
         internal SecretKey( int object_handle, int sessionHandle, INCryptokiMngd sessionMngd )
             : base( object_handle, sessionHandle, sessionMngd )
         {
-            this._classRef = 4;     // CKO_SECRET_KEY
+            this.m_class = 4;     // CKO_SECRET_KEY
         }
 
 

@@ -43,7 +43,7 @@ namespace Jaldelio.NCryptoki
 
 		public  int  KeyType
 		{
-			get { return  (int)this.Attributes[(int)CKA.CKA_KEY_TYPE].AttributeValue; }
+			get { return  (int)this.Attributes[(int)ObjectAttribute.CKA_KEY_TYPE].AttributeValue; }
 		}
 
 		public  string  KeyTypeName
@@ -56,7 +56,7 @@ namespace Jaldelio.NCryptoki
 			
 				foreach(MemberInfo mifCur in mif)
 				{
-					string strName = mifCur.Name.Replace(Attribute.sm_strCKXPrefix, string.Empty);
+					string strName = mifCur.Name;
 					int ikTp = (int)tp.InvokeMember(strName,  BindingFlags.Public|BindingFlags.Static|BindingFlags.GetField, 
 						null, null,  null);
 					if (ikeytype == ikTp)
@@ -68,7 +68,7 @@ namespace Jaldelio.NCryptoki
 
 		public  int  KeyGenMechanismType
 		{
-			get { return  (int)this.Attributes[(int)CKA.CKA_KEY_GEN_MECHANISM].AttributeValue; }
+			get { return  (int)this.Attributes[(int)ObjectAttribute.CKA_KEY_GEN_MECHANISM].AttributeValue; }
 		}
 
 		public  string  KeyGenMechanismTypeName
@@ -81,7 +81,7 @@ namespace Jaldelio.NCryptoki
 			
 				foreach(MemberInfo mifCur in mif)
 				{
-					string strName = mifCur.Name.Replace(Attribute.sm_strCKXPrefix, string.Empty);
+					string strName = mifCur.Name;
 					int iMechTp = (int)tp.InvokeMember(strName,  BindingFlags.Public|BindingFlags.Static|BindingFlags.GetField, 
 						null, null,  null);
 					if (mechType == iMechTp)
@@ -96,7 +96,7 @@ namespace Jaldelio.NCryptoki
 		/// </summary>
 		public  byte [] ID
 		{
-			get { return  (byte [])this.Attributes[(int)CKA.CKA_ID].AttributeValue; }
+			get { return  (byte [])this.Attributes[(int)ObjectAttribute.CKA_ID].AttributeValue; }
 		}
 
 		/// <summary>
@@ -104,7 +104,7 @@ namespace Jaldelio.NCryptoki
 		/// </summary>
 		public  string  StartDate
 		{
-			get { return  (string)this.Attributes[(int)(CKA.CKA_START_DATE)].AttributeValue; }
+			get { return  (string)this.Attributes[(int)(ObjectAttribute.CKA_START_DATE)].AttributeValue; }
 		}
 
 		/// <summary>
@@ -112,7 +112,7 @@ namespace Jaldelio.NCryptoki
 		/// </summary>
 		public  string  EndDate
 		{
-			get { return  (string)this.Attributes[(int)(CKA.CKA_END_DATE)].AttributeValue; }
+			get { return  (string)this.Attributes[(int)(ObjectAttribute.CKA_END_DATE)].AttributeValue; }
 
 		}
 
@@ -121,7 +121,7 @@ namespace Jaldelio.NCryptoki
 		/// </summary>
 		public  bool  Derive
 		{
-			get { return  (bool)this.Attributes[(int)CKA.CKA_DERIVE].AttributeValue; }
+			get { return  (bool)this.Attributes[(int)ObjectAttribute.CKA_DERIVE].AttributeValue; }
 		}
 
 		/// <summary>
@@ -129,7 +129,7 @@ namespace Jaldelio.NCryptoki
 		/// </summary>
 		public  bool  Local
 		{
-			get { return  (bool)this.Attributes[(int)CKA.CKA_LOCAL].AttributeValue; }
+			get { return  (bool)this.Attributes[(int)ObjectAttribute.CKA_LOCAL].AttributeValue; }
 		}
 
 	}
