@@ -1,0 +1,69 @@
+using System;
+using Jaldelio.NCryptoki;
+using Xunit;
+
+namespace NCryptoki.Tests
+{
+    /// <summary>
+    /// Job 25: values and names that need no module.
+    /// </summary>
+    public class ValuesTests
+    {
+        [Fact]
+        public void ObjectAttributeHoldsEachKindOfValueAndNamesItsType()
+        {
+            ObjectAttribute token = new ObjectAttribute(ObjectAttribute.CKA_TOKEN, true);
+            Assert.Equal(true, token.AttributeValue);
+            Assert.Equal(new byte[] { 1 }, token.RawValue);
+            Assert.Equal("TOKEN", token.AttributeName);
+
+            ObjectAttribute cls = new ObjectAttribute(ObjectAttribute.CKA_CLASS, 0x01020304);
+            Assert.Equal(0x01020304, cls.AttributeValue);
+            Assert.Equal(new byte[] { 4, 3, 2, 1 }, cls.RawValue);
+
+            ObjectAttribute label = new ObjectAttribute(ObjectAttribute.CKA_LABEL, "é label");
+            Assert.Equal("é label", label.AttributeValue);
+            Assert.Equal(new ObjectAttribute(ObjectAttribute.CKA_LABEL).AttributeValue, string.Empty);
+
+            ObjectAttribute value = new ObjectAttribute(ObjectAttribute.CKA_VALUE, new byte[] { 9, 8 });
+            Assert.Equal(new byte[] { 9, 8 }, value.AttributeValue);
+            Assert.Equal("VALUE", value.AttributeName);
+            Assert.Equal("(Undefined Type 0x7777)", new ObjectAttribute(0x7777).AttributeName);
+
+            CryptokiException ex = Assert.Throws<CryptokiException>(() => new ObjectAttribute(ObjectAttribute.CKA_VALUE, 1.5));
+            Assert.Equal(-2, ex.ErrorCode);
+        }
+
+        [Fact]
+        public void MechanismNamesItsTypeAndTakesANewOne()
+        {
+            Mechanism mech = Mechanism.SHA1_RSA_PKCS;
+            Assert.Equal(Mechanism.CKM_SHA1_RSA_PKCS, mech.MechanismType);
+            Assert.Null(mech.Parameter);
+            Assert.Equal("SHA1_RSA_PKCS", mech.MechanismName);
+
+            mech.Set(Mechanism.CKM_AES_CBC_PAD, new byte[16]);
+            Assert.Equal("AES_CBC_PAD", mech.MechanismName);
+            Assert.Equal(16, mech.Parameter.Length);
+            Assert.Equal("Value=0x7777", new Mechanism(0x7777, null).MechanismName);
+        }
+
+        [Fact]
+        public void CryptokiCollectionWorksAsAList()
+        {
+            CryptokiCollection list = new CryptokiCollection();
+            ObjectAttribute a = new ObjectAttribute(ObjectAttribute.CKA_TOKEN, true);
+            ObjectAttribute b = new ObjectAttribute(ObjectAttribute.CKA_LABEL, "b");
+            Assert.Equal(0, list.Add(a));
+            list.Insert(0, b);
+            Assert.Equal(2, list.Count);
+            Assert.Same(b, list[0]);
+            Assert.Equal(1, list.IndexOf(a));
+            list.Remove(b);
+            Assert.True(list.Contains(a));
+            Assert.False(list.Contains(b));
+            list.RemoveAt(0);
+            Assert.Equal(0, list.Count);
+        }
+    }
+}
