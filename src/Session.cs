@@ -86,7 +86,7 @@ namespace Jaldelio.NCryptoki
 		
 		public int InitToken(string pin, string label)
 		{
-			return m_cryptoki.C_InitToken(m_session, pin, label);
+			return m_cryptoki.C_InitToken(m_slotID, pin, label);
 		}
 		
 		public int InitPIN(string pin)

@@ -116,6 +116,8 @@ namespace Jaldelio.NCryptoki
                         // with _mechType to see if it matches, if it does -- return
                         // its name
                         string propName = mi.Name.Replace( "CKM_", string.Empty );
+                        if( t.GetProperty( propName, BindingFlags.Public | BindingFlags.Static ) == null )
+                            continue;
                         Mechanism mech = (Mechanism)t.InvokeMember(
                             propName, 
                             BindingFlags.Public | BindingFlags.Static | BindingFlags.GetProperty, 

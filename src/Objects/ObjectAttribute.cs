@@ -202,6 +202,8 @@ namespace Jaldelio.NCryptoki
                     case ObjectAttribute.CKA_HW_FEATURE_TYPE:
                     case ObjectAttribute.CKA_VALUE_BITS:
                     case ObjectAttribute.CKA_VALUE_LEN:
+                    case ObjectAttribute.CKA_KEY_GEN_MECHANISM:
+                    case ObjectAttribute.CKA_PRIME_BITS:
                         return (Int32)(_rawValue[0] + ((_rawValue[1] << 8) & 0xFF00) + ((_rawValue[2] << 16) & 0xFF0000) + ((_rawValue[3] << 24) & 0xFF000000));
                     
                     // return value as UTF-8 converted string

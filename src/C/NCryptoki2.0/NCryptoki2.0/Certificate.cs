@@ -82,7 +82,7 @@ namespace Jaldelio.NCryptoki
                 int classID = this.CertificateType;
                 foreach (MemberInfo mi in members)
                 {
-                    certificateTypeName = mi.Name.Replace("CKC_", "");
+                    certificateTypeName = mi.Name;
                     certificateTypeID = (int)certificateType.InvokeMember(certificateTypeName,
                         BindingFlags.Static | BindingFlags.Public | BindingFlags.GetField,
                         null, null, null);

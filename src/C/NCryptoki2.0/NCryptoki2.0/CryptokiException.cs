@@ -54,7 +54,7 @@ namespace Jaldelio.NCryptoki
                 {
                     try
                     {
-                        codeName = mi.Name.Replace("CKR_","");
+                        codeName = mi.Name;
                         code = (int)exType.InvokeMember(codeName, BindingFlags.Static | BindingFlags.Public | BindingFlags.GetField, null, null, null);
                         if (m_errcode == code)
                             return codeName.Substring(4);

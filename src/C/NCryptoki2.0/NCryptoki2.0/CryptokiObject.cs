@@ -250,7 +250,7 @@ namespace Jaldelio.NCryptoki
                 int classID;
                 foreach (MemberInfo mi in members)
                 {
-                    className = mi.Name.Replace("CKO_", "");
+                    className = mi.Name;
                     classID = (int)classType.InvokeMember(className,
                         BindingFlags.Static | BindingFlags.Public | BindingFlags.GetField,
                         null, null, null);

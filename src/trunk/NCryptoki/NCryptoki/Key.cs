@@ -75,12 +75,14 @@ namespace Jaldelio.NCryptoki
 		{
 			get 
 			{
-				Type tp = typeof(Key);
+				Type tp = typeof(Mechanism);
 				MemberInfo [] mif = tp.GetMembers(BindingFlags.Static|BindingFlags.Public);
 				int mechType = this.KeyGenMechanismType;
 			
 				foreach(MemberInfo mifCur in mif)
 				{
+					if (!mifCur.Name.StartsWith("CKM_"))
+						continue;
 					string strName = mifCur.Name;
 					int iMechTp = (int)tp.InvokeMember(strName,  BindingFlags.Public|BindingFlags.Static|BindingFlags.GetField, 
 						null, null,  null);
