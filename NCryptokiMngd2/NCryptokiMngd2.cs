@@ -189,6 +189,7 @@ namespace Jaldelio.NCryptoki
 
         /// <summary>
         /// PKCS#11's two calls for a list: the count with a NULL buffer, then the items, each handed to add.
+        /// The second call never has a NULL buffer, so that it completes the operation even for no items.
         /// </summary>
         private static int Collect<T>(ListCall<T> call, Action<T> add) where T : unmanaged
         {
@@ -196,7 +197,7 @@ namespace Jaldelio.NCryptoki
             nuint rv = call(null, &count);
             if (rv != 0)
                 return I(rv);
-            T[] items = new T[(int)count];
+            T[] items = new T[Math.Max((int)count, 1)];
             fixed (T* p = items)
                 rv = call(p, &count);
             for (int i = 0; rv == 0 && i < (int)count; i++)
