@@ -63,7 +63,7 @@ namespace NCryptoki.Tests
             Assert.True(list.Contains(a));
             Assert.False(list.Contains(b));
             list.RemoveAt(0);
-            Assert.Equal(0, list.Count);
+            Assert.Empty(list);
         }
     }
 }
