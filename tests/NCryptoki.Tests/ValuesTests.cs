@@ -23,7 +23,7 @@ namespace NCryptoki.Tests
 
             ObjectAttribute label = new ObjectAttribute(ObjectAttribute.CKA_LABEL, "é label");
             Assert.Equal("é label", label.AttributeValue);
-            Assert.Equal(new ObjectAttribute(ObjectAttribute.CKA_LABEL).AttributeValue, string.Empty);
+            Assert.Equal(string.Empty, new ObjectAttribute(ObjectAttribute.CKA_LABEL).AttributeValue);
 
             ObjectAttribute value = new ObjectAttribute(ObjectAttribute.CKA_VALUE, new byte[] { 9, 8 });
             Assert.Equal(new byte[] { 9, 8 }, value.AttributeValue);
