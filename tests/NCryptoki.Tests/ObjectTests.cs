@@ -55,6 +55,16 @@ namespace NCryptoki.Tests
             Assert.Equal(0, session.Objects.Destroy(copy));
             Assert.Null(session.Objects.Find(Labelled("copy")));
             Assert.Equal(CryptokiException.CKR_OBJECT_HANDLE_INVALID, session.Objects.Destroy(copy));
+
+            Key aes = SoftHsmFixture.AesKey(session);
+            SecretKey keyCopy = Assert.IsType<SecretKey>(aes.Copy(Labelled("key copy")));
+            Assert.Equal(CryptokiObject.CKO_SECRET_KEY, keyCopy.Class);
+            Assert.Equal("SECRET_KEY", keyCopy.ClassName);
+            Mechanism cbc = new Mechanism(Mechanism.CKM_AES_CBC_PAD, new byte[16]);
+            Assert.Equal(0, session.EncryptInit(cbc, keyCopy));
+            byte[] cipher = session.Encrypt(new byte[] { 1, 2, 3 });
+            Assert.Equal(0, session.DecryptInit(cbc, aes));
+            Assert.Equal(new byte[] { 1, 2, 3 }, session.Decrypt(cipher));
             session.Close();
         }
 

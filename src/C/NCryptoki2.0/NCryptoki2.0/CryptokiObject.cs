@@ -233,7 +233,7 @@ namespace Jaldelio.NCryptoki
             long nRet = m_cryptoki.C_CopyObject(m_hSession, m_hObject, attList, out hNewObject);
             if (nRet != 0)
                 throw new CryptokiException(nRet);
-            return new CryptokiObject(m_hSession, hNewObject, m_cryptoki);
+            return CryptokiObject.ConstructObject(m_hSession, hNewObject, m_cryptoki);
         }
 
         /// <summary>
