@@ -14,6 +14,7 @@ namespace Jaldelio.NCryptoki
 		internal HardwareFeature(Int32 session, Int32 handle, INCryptokiMngd manager)
 			: base(session, handle, manager)
 		{
+			m_class = CryptokiObject.CKO_HW_FEATURE;
 		}
 
 		public  int  FeatureType
