@@ -44,6 +44,19 @@ namespace NCryptoki.Tests
             Assert.Equal(data.Handle, session.Objects.Find(Labelled("renamed")).Handle);
             Assert.Null(session.Objects.Find(Labelled("job 12")));
 
+            // an Ed25519 public key has no class here: finding it throws, and the search must still end
+            byte[] point = new byte[34];
+            point[0] = 0x04;
+            point[1] = 0x20;
+            Assert.Throws<CryptokiException>(() => session.Objects.Create(new CryptokiCollection {
+                new ObjectAttribute(ObjectAttribute.CKA_CLASS, CryptokiObject.CKO_PUBLIC_KEY),
+                new ObjectAttribute(ObjectAttribute.CKA_KEY_TYPE, 0x40),    // CKK_EC_EDWARDS
+                new ObjectAttribute(ObjectAttribute.CKA_LABEL, "ed25519"),
+                new ObjectAttribute(ObjectAttribute.CKA_ECDSA_PARAMS, new byte[] { 0x06, 0x03, 0x2B, 0x65, 0x70 }),
+                new ObjectAttribute(ObjectAttribute.CKA_EC_POINT, point) }));
+            Assert.Throws<CryptokiException>(() => session.Objects.Find(Labelled("ed25519")));
+            Assert.Equal(data.Handle, session.Objects.Find(Labelled("renamed")).Handle);
+
             CryptokiObject copy = data.Copy(Labelled("copy"));
             Assert.NotEqual(data.Handle, copy.Handle);
             Assert.Equal(new byte[] { 1, 2, 3 }, copy.Attributes[ObjectAttribute.CKA_VALUE].AttributeValue);

@@ -296,14 +296,22 @@ namespace Jaldelio.NCryptoki
                 throw new CryptokiException(nRet);
 
 
-            System.Collections.Generic.List<int> foundList = new System.Collections.Generic.List<int>(nMaxCount);
-            nRet = m_cryptoki.C_FindObjects(m_hSession, nMaxCount, foundList);
-            if (nRet != 0)
-                throw new CryptokiException(nRet);
-
             CryptokiCollection objects = new CryptokiCollection();
-            foreach (int hObject in foundList)
-                objects.Add(CryptokiObject.ConstructObject(m_hSession, hObject, m_cryptoki));
+            try
+            {
+                System.Collections.Generic.List<int> foundList = new System.Collections.Generic.List<int>(nMaxCount);
+                nRet = m_cryptoki.C_FindObjects(m_hSession, nMaxCount, foundList);
+                if (nRet != 0)
+                    throw new CryptokiException(nRet);
+
+                foreach (int hObject in foundList)
+                    objects.Add(CryptokiObject.ConstructObject(m_hSession, hObject, m_cryptoki));
+            }
+            catch
+            {
+                m_cryptoki.C_FindObjectsFinal(m_hSession);
+                throw;
+            }
 
             nRet = m_cryptoki.C_FindObjectsFinal(m_hSession);
             if (nRet != 0)
