@@ -82,17 +82,17 @@ namespace Jaldelio.NCryptoki
         private Dictionary<string, IntPtr> m_functions = new Dictionary<string, IntPtr>();
 
         #region Conversions
-        private IntPtr F(string name)
+        private IntPtr Function(string name)
         {
             return m_functions[name];
         }
 
-        private static nuint U(int value)
+        private static nuint ToULong(int value)
         {
             return (nuint)(uint)value;
         }
 
-        private static int I(nuint value)
+        private static int ToInt(nuint value)
         {
             return (int)(uint)value;
         }
@@ -136,7 +136,7 @@ namespace Jaldelio.NCryptoki
         private static CK_MECHANISM* Mech(Mechanism mech)
         {
             CK_MECHANISM* m = (CK_MECHANISM*)NativeMemory.AllocZeroed((nuint)sizeof(CK_MECHANISM));
-            m->mechanism = U(mech.MechanismType);
+            m->mechanism = ToULong(mech.MechanismType);
             if (mech.Parameter != null)
             {
                 m->parameterLen = Len(mech.Parameter);
@@ -165,10 +165,10 @@ namespace Jaldelio.NCryptoki
                 byte[] value = attr.RawValue;
                 if (value != null && IsULong(attr.AttributeType))
                 {
-                    nuint number = U((int)attr.AttributeValue);
+                    nuint number = ToULong((int)attr.AttributeValue);
                     value = new ReadOnlySpan<byte>(&number, sizeof(nuint)).ToArray();
                 }
-                template[i].type = U(attr.AttributeType);
+                template[i].type = ToULong(attr.AttributeType);
                 if (value != null)
                 {
                     template[i].valueLen = Len(value);
@@ -196,13 +196,13 @@ namespace Jaldelio.NCryptoki
             nuint count = 0;
             nuint rv = call(null, &count);
             if (rv != 0)
-                return I(rv);
+                return ToInt(rv);
             T[] items = new T[Math.Max((int)count, 1)];
             fixed (T* p = items)
                 rv = call(p, &count);
             for (int i = 0; rv == 0 && i < (int)count; i++)
                 add(items[i]);
-            return I(rv);
+            return ToInt(rv);
         }
 
         /// <summary>
@@ -210,7 +210,7 @@ namespace Jaldelio.NCryptoki
         /// </summary>
         private int Call(string name, int handle)
         {
-            return I(((delegate* unmanaged<nuint, nuint>)F(name))(U(handle)));
+            return ToInt(((delegate* unmanaged<nuint, nuint>)Function(name))(ToULong(handle)));
         }
 
         /// <summary>
@@ -220,7 +220,7 @@ namespace Jaldelio.NCryptoki
         {
             byte[] data = Bytes(part);
             fixed (byte* p = data)
-                return I(((delegate* unmanaged<nuint, byte*, nuint, nuint>)F(name))(U(hSession), p, Len(data)));
+                return ToInt(((delegate* unmanaged<nuint, byte*, nuint, nuint>)Function(name))(ToULong(hSession), p, Len(data)));
         }
 
         /// <summary>
@@ -228,12 +228,12 @@ namespace Jaldelio.NCryptoki
         /// </summary>
         private int Output(string name, int hSession, IList<byte> part, IList<byte> output)
         {
-            IntPtr f = F(name);
+            IntPtr f = Function(name);
             byte[] data = Bytes(part);
             return Collect<byte>((p, n) =>
             {
                 fixed (byte* d = data)
-                    return ((delegate* unmanaged<nuint, byte*, nuint, byte*, nuint*, nuint>)f)(U(hSession), d, Len(data), p, n);
+                    return ((delegate* unmanaged<nuint, byte*, nuint, byte*, nuint*, nuint>)f)(ToULong(hSession), d, Len(data), p, n);
             }, output.Add);
         }
 
@@ -242,8 +242,8 @@ namespace Jaldelio.NCryptoki
         /// </summary>
         private int Output(string name, int hSession, IList<byte> output)
         {
-            IntPtr f = F(name);
-            return Collect<byte>((p, n) => ((delegate* unmanaged<nuint, byte*, nuint*, nuint>)f)(U(hSession), p, n), output.Add);
+            IntPtr f = Function(name);
+            return Collect<byte>((p, n) => ((delegate* unmanaged<nuint, byte*, nuint*, nuint>)f)(ToULong(hSession), p, n), output.Add);
         }
 
         /// <summary>
@@ -252,9 +252,9 @@ namespace Jaldelio.NCryptoki
         private int Init(string name, int hSession, Mechanism mech, int hKey)
         {
             CK_MECHANISM* m = Mech(mech);
-            nuint rv = ((delegate* unmanaged<nuint, CK_MECHANISM*, nuint, nuint>)F(name))(U(hSession), m, U(hKey));
+            nuint rv = ((delegate* unmanaged<nuint, CK_MECHANISM*, nuint, nuint>)Function(name))(ToULong(hSession), m, ToULong(hKey));
             Free(m);
-            return I(rv);
+            return ToInt(rv);
         }
         #endregion
 
@@ -291,106 +291,106 @@ namespace Jaldelio.NCryptoki
         #region General purpose, slot and token management
         public override int C_Initialize()
         {
-            return I(((delegate* unmanaged<void*, nuint>)F(nameof(C_Initialize)))(null));
+            return ToInt(((delegate* unmanaged<void*, nuint>)Function(nameof(C_Initialize)))(null));
         }
 
         public override int C_Finalize(IntPtr ptr)
         {
-            return I(((delegate* unmanaged<IntPtr, nuint>)F(nameof(C_Finalize)))(ptr));
+            return ToInt(((delegate* unmanaged<IntPtr, nuint>)Function(nameof(C_Finalize)))(ptr));
         }
 
         public override int C_GetInfo(CryptokiInfo pInfo)
         {
             CK_INFO info;
-            nuint rv = ((delegate* unmanaged<CK_INFO*, nuint>)F(nameof(C_GetInfo)))(&info);
+            nuint rv = ((delegate* unmanaged<CK_INFO*, nuint>)Function(nameof(C_GetInfo)))(&info);
             if (rv == 0)
             {
                 pInfo.Version = Version(info.cryptokiVersion);
                 pInfo.ManufacturerID = Text(info.manufacturerID, 32);
-                pInfo.Flags = I(info.flags);
+                pInfo.Flags = ToInt(info.flags);
                 pInfo.LibDescription = Text(info.libraryDescription, 32);
                 pInfo.LibVersion = Version(info.libraryVersion);
             }
-            return I(rv);
+            return ToInt(rv);
         }
 
         public override int C_GetSlotList(bool tokenPresent, ICollection<Slot> slotList)
         {
-            IntPtr f = F(nameof(C_GetSlotList));
+            IntPtr f = Function(nameof(C_GetSlotList));
             byte present = (byte)(tokenPresent ? 1 : 0);
             return Collect<nuint>((p, n) => ((delegate* unmanaged<byte, nuint*, nuint*, nuint>)f)(present, p, n),
-                id => slotList.Add(new Slot(I(id), this)));
+                id => slotList.Add(new Slot(ToInt(id), this)));
         }
 
         public override int C_GetSlotInfo(int slotID, SlotInfo info)
         {
             CK_SLOT_INFO si;
-            nuint rv = ((delegate* unmanaged<nuint, CK_SLOT_INFO*, nuint>)F(nameof(C_GetSlotInfo)))(U(slotID), &si);
+            nuint rv = ((delegate* unmanaged<nuint, CK_SLOT_INFO*, nuint>)Function(nameof(C_GetSlotInfo)))(ToULong(slotID), &si);
             if (rv == 0)
             {
                 info.Description = Text(si.slotDescription, 64);
                 info.ManufacturerID = Text(si.manufacturerID, 32);
-                info.Flags = I(si.flags);
+                info.Flags = ToInt(si.flags);
                 info.HardwareVersion = Version(si.hardwareVersion);
                 info.FirmwareVersion = Version(si.firmwareVersion);
             }
-            return I(rv);
+            return ToInt(rv);
         }
 
         public override int C_GetTokenInfo(int slotID, TokenInfo tinfo)
         {
             CK_TOKEN_INFO ti;
-            nuint rv = ((delegate* unmanaged<nuint, CK_TOKEN_INFO*, nuint>)F(nameof(C_GetTokenInfo)))(U(slotID), &ti);
+            nuint rv = ((delegate* unmanaged<nuint, CK_TOKEN_INFO*, nuint>)Function(nameof(C_GetTokenInfo)))(ToULong(slotID), &ti);
             if (rv == 0)
             {
                 tinfo.Label = Text(ti.label, 32);
                 tinfo.ManufacturerID = Text(ti.manufacturerID, 32);
                 tinfo.Model = Text(ti.model, 16);
                 tinfo.SerialNumber = Text(ti.serialNumber, 16);
-                tinfo.Flags = I(ti.flags);
-                tinfo.MaxSessionCount = I(ti.maxSessionCount);
-                tinfo.SessionCount = I(ti.sessionCount);
-                tinfo.MaxRWSessionCount = I(ti.maxRwSessionCount);
-                tinfo.RWSessionCount = I(ti.rwSessionCount);
-                tinfo.MaxPINLen = I(ti.maxPinLen);
-                tinfo.MinPINLen = I(ti.minPinLen);
-                tinfo.TotalPublicMemory = I(ti.totalPublicMemory);
-                tinfo.FreePublicMemory = I(ti.freePublicMemory);
-                tinfo.TotalPrivateMemory = I(ti.totalPrivateMemory);
-                tinfo.FreePrivateMemory = I(ti.freePrivateMemory);
+                tinfo.Flags = ToInt(ti.flags);
+                tinfo.MaxSessionCount = ToInt(ti.maxSessionCount);
+                tinfo.SessionCount = ToInt(ti.sessionCount);
+                tinfo.MaxRWSessionCount = ToInt(ti.maxRwSessionCount);
+                tinfo.RWSessionCount = ToInt(ti.rwSessionCount);
+                tinfo.MaxPINLen = ToInt(ti.maxPinLen);
+                tinfo.MinPINLen = ToInt(ti.minPinLen);
+                tinfo.TotalPublicMemory = ToInt(ti.totalPublicMemory);
+                tinfo.FreePublicMemory = ToInt(ti.freePublicMemory);
+                tinfo.TotalPrivateMemory = ToInt(ti.totalPrivateMemory);
+                tinfo.FreePrivateMemory = ToInt(ti.freePrivateMemory);
                 tinfo.HardwareVersion = Version(ti.hardwareVersion);
                 tinfo.FirmwareVersion = Version(ti.firmwareVersion);
                 tinfo.UTCTime = Text(ti.utcTime, 16);
             }
-            return I(rv);
+            return ToInt(rv);
         }
 
         public override int C_WaitForSlotEvent(int flags, out int slotID)
         {
             nuint slot = 0;
-            nuint rv = ((delegate* unmanaged<nuint, nuint*, void*, nuint>)F(nameof(C_WaitForSlotEvent)))(U(flags), &slot, null);
-            slotID = I(slot);
-            return I(rv);
+            nuint rv = ((delegate* unmanaged<nuint, nuint*, void*, nuint>)Function(nameof(C_WaitForSlotEvent)))(ToULong(flags), &slot, null);
+            slotID = ToInt(slot);
+            return ToInt(rv);
         }
 
         public override int C_GetMechanismList(int slotID, List<int> mechList)
         {
-            IntPtr f = F(nameof(C_GetMechanismList));
-            return Collect<nuint>((p, n) => ((delegate* unmanaged<nuint, nuint*, nuint*, nuint>)f)(U(slotID), p, n),
-                type => mechList.Add(I(type)));
+            IntPtr f = Function(nameof(C_GetMechanismList));
+            return Collect<nuint>((p, n) => ((delegate* unmanaged<nuint, nuint*, nuint*, nuint>)f)(ToULong(slotID), p, n),
+                type => mechList.Add(ToInt(type)));
         }
 
         public override int C_GetMechanismInfo(int slotID, int type, MechanismInfo mechInfo)
         {
             CK_MECHANISM_INFO mi;
-            nuint rv = ((delegate* unmanaged<nuint, nuint, CK_MECHANISM_INFO*, nuint>)F(nameof(C_GetMechanismInfo)))(U(slotID), U(type), &mi);
+            nuint rv = ((delegate* unmanaged<nuint, nuint, CK_MECHANISM_INFO*, nuint>)Function(nameof(C_GetMechanismInfo)))(ToULong(slotID), ToULong(type), &mi);
             if (rv == 0)
             {
-                mechInfo.MinKeySize = I(mi.minKeySize);
-                mechInfo.MaxKeySize = I(mi.maxKeySize);
-                mechInfo.Flags = I(mi.flags);
+                mechInfo.MinKeySize = ToInt(mi.minKeySize);
+                mechInfo.MaxKeySize = ToInt(mi.maxKeySize);
+                mechInfo.Flags = ToInt(mi.flags);
             }
-            return I(rv);
+            return ToInt(rv);
         }
 
         public override int C_InitToken(int slotID, string pin, string label)
@@ -398,7 +398,7 @@ namespace Jaldelio.NCryptoki
             byte[] p = Utf8(pin), l = Utf8(label.PadRight(32));
             Array.Resize(ref l, 32);
             fixed (byte* pp = p, pl = l)
-                return I(((delegate* unmanaged<nuint, byte*, nuint, byte*, nuint>)F(nameof(C_InitToken)))(U(slotID), pp, Len(p), pl));
+                return ToInt(((delegate* unmanaged<nuint, byte*, nuint, byte*, nuint>)Function(nameof(C_InitToken)))(ToULong(slotID), pp, Len(p), pl));
         }
         #endregion
 
@@ -406,23 +406,23 @@ namespace Jaldelio.NCryptoki
         public override int C_OpenSession(int slotID, int flags, out int phSession)
         {
             nuint handle = 0;
-            nuint rv = ((delegate* unmanaged<nuint, nuint, void*, void*, nuint*, nuint>)F(nameof(C_OpenSession)))(U(slotID), U(flags), null, null, &handle);
-            phSession = I(handle);
-            return I(rv);
+            nuint rv = ((delegate* unmanaged<nuint, nuint, void*, void*, nuint*, nuint>)Function(nameof(C_OpenSession)))(ToULong(slotID), ToULong(flags), null, null, &handle);
+            phSession = ToInt(handle);
+            return ToInt(rv);
         }
 
         public override int C_GetSessionInfo(int hSession, SessionInfo info)
         {
             CK_SESSION_INFO si;
-            nuint rv = ((delegate* unmanaged<nuint, CK_SESSION_INFO*, nuint>)F(nameof(C_GetSessionInfo)))(U(hSession), &si);
+            nuint rv = ((delegate* unmanaged<nuint, CK_SESSION_INFO*, nuint>)Function(nameof(C_GetSessionInfo)))(ToULong(hSession), &si);
             if (rv == 0)
             {
-                info.SlotID = I(si.slotID);
-                info.State = I(si.state);
-                info.Flags = I(si.flags);
-                info.DeviceError = I(si.deviceError);
+                info.SlotID = ToInt(si.slotID);
+                info.State = ToInt(si.state);
+                info.Flags = ToInt(si.flags);
+                info.DeviceError = ToInt(si.deviceError);
             }
-            return I(rv);
+            return ToInt(rv);
         }
 
         public override int C_CloseSession(int hSession)
@@ -439,21 +439,21 @@ namespace Jaldelio.NCryptoki
         {
             byte[] o = Utf8(pOldPIN), n = Utf8(pNewPIN);
             fixed (byte* po = o, pn = n)
-                return I(((delegate* unmanaged<nuint, byte*, nuint, byte*, nuint, nuint>)F(nameof(C_SetPIN)))(U(hSession), po, Len(o), pn, Len(n)));
+                return ToInt(((delegate* unmanaged<nuint, byte*, nuint, byte*, nuint, nuint>)Function(nameof(C_SetPIN)))(ToULong(hSession), po, Len(o), pn, Len(n)));
         }
 
         public override int C_InitPIN(int hSession, string pPin)
         {
             byte[] p = Utf8(pPin);
             fixed (byte* pp = p)
-                return I(((delegate* unmanaged<nuint, byte*, nuint, nuint>)F(nameof(C_InitPIN)))(U(hSession), pp, Len(p)));
+                return ToInt(((delegate* unmanaged<nuint, byte*, nuint, nuint>)Function(nameof(C_InitPIN)))(ToULong(hSession), pp, Len(p)));
         }
 
         public override int C_Login(int hSession, int userType, string pin)
         {
             byte[] p = Utf8(pin);
             fixed (byte* pp = p)
-                return I(((delegate* unmanaged<nuint, nuint, byte*, nuint, nuint>)F(nameof(C_Login)))(U(hSession), U(userType), pp, Len(p)));
+                return ToInt(((delegate* unmanaged<nuint, nuint, byte*, nuint, nuint>)Function(nameof(C_Login)))(ToULong(hSession), ToULong(userType), pp, Len(p)));
         }
 
         public override int C_Logout(int hSession)
@@ -467,34 +467,34 @@ namespace Jaldelio.NCryptoki
         {
             nuint count, handle = 0;
             CK_ATTRIBUTE* t = Template(attrsColl, out count);
-            nuint rv = ((delegate* unmanaged<nuint, CK_ATTRIBUTE*, nuint, nuint*, nuint>)F(nameof(C_CreateObject)))(U(hSession), t, count, &handle);
+            nuint rv = ((delegate* unmanaged<nuint, CK_ATTRIBUTE*, nuint, nuint*, nuint>)Function(nameof(C_CreateObject)))(ToULong(hSession), t, count, &handle);
             Free(t, count);
-            hObject = I(handle);
-            return I(rv);
+            hObject = ToInt(handle);
+            return ToInt(rv);
         }
 
         public override int C_DestroyObject(int hSession, int hObject)
         {
-            return I(((delegate* unmanaged<nuint, nuint, nuint>)F(nameof(C_DestroyObject)))(U(hSession), U(hObject)));
+            return ToInt(((delegate* unmanaged<nuint, nuint, nuint>)Function(nameof(C_DestroyObject)))(ToULong(hSession), ToULong(hObject)));
         }
 
         public override int C_CopyObject(int hSession, int hObject, ICollection attrsColl, out int phObject)
         {
             nuint count, handle = 0;
             CK_ATTRIBUTE* t = Template(attrsColl, out count);
-            nuint rv = ((delegate* unmanaged<nuint, nuint, CK_ATTRIBUTE*, nuint, nuint*, nuint>)F(nameof(C_CopyObject)))(U(hSession), U(hObject), t, count, &handle);
+            nuint rv = ((delegate* unmanaged<nuint, nuint, CK_ATTRIBUTE*, nuint, nuint*, nuint>)Function(nameof(C_CopyObject)))(ToULong(hSession), ToULong(hObject), t, count, &handle);
             Free(t, count);
-            phObject = I(handle);
-            return I(rv);
+            phObject = ToInt(handle);
+            return ToInt(rv);
         }
 
         public override int C_FindObjectsInit(int hSession, ICollection attrsColl)
         {
             nuint count;
             CK_ATTRIBUTE* t = Template(attrsColl, out count);
-            nuint rv = ((delegate* unmanaged<nuint, CK_ATTRIBUTE*, nuint, nuint>)F(nameof(C_FindObjectsInit)))(U(hSession), t, count);
+            nuint rv = ((delegate* unmanaged<nuint, CK_ATTRIBUTE*, nuint, nuint>)Function(nameof(C_FindObjectsInit)))(ToULong(hSession), t, count);
             Free(t, count);
-            return I(rv);
+            return ToInt(rv);
         }
 
         public override int C_FindObjects(int hSession, int wanted, List<int> hObjects)
@@ -502,10 +502,10 @@ namespace Jaldelio.NCryptoki
             nuint[] found = new nuint[wanted];
             nuint count = 0, rv;
             fixed (nuint* p = found)
-                rv = ((delegate* unmanaged<nuint, nuint*, nuint, nuint*, nuint>)F(nameof(C_FindObjects)))(U(hSession), p, U(wanted), &count);
+                rv = ((delegate* unmanaged<nuint, nuint*, nuint, nuint*, nuint>)Function(nameof(C_FindObjects)))(ToULong(hSession), p, ToULong(wanted), &count);
             for (int i = 0; rv == 0 && i < (int)count; i++)
-                hObjects.Add(I(found[i]));
-            return I(rv);
+                hObjects.Add(ToInt(found[i]));
+            return ToInt(rv);
         }
 
         public override int C_FindObjectsFinal(int hSession)
@@ -516,9 +516,9 @@ namespace Jaldelio.NCryptoki
         public override int C_GetObjectSize(int hSession, int hObject, out int pSize)
         {
             nuint size = 0;
-            nuint rv = ((delegate* unmanaged<nuint, nuint, nuint*, nuint>)F(nameof(C_GetObjectSize)))(U(hSession), U(hObject), &size);
-            pSize = I(size);
-            return I(rv);
+            nuint rv = ((delegate* unmanaged<nuint, nuint, nuint*, nuint>)Function(nameof(C_GetObjectSize)))(ToULong(hSession), ToULong(hObject), &size);
+            pSize = ToInt(size);
+            return ToInt(rv);
         }
 
         /// <summary>
@@ -526,32 +526,32 @@ namespace Jaldelio.NCryptoki
         /// </summary>
         public override int C_GetAttributeValue(int hSession, int hObject, ICollection attrsColl)
         {
-            var f = (delegate* unmanaged<nuint, nuint, CK_ATTRIBUTE*, nuint, nuint>)F(nameof(C_GetAttributeValue));
+            var f = (delegate* unmanaged<nuint, nuint, CK_ATTRIBUTE*, nuint, nuint>)Function(nameof(C_GetAttributeValue));
             ObjectAttribute[] attrs = attrsColl.Cast<ObjectAttribute>().ToArray();
             nuint count = (nuint)attrs.Length;
             CK_ATTRIBUTE* t = (CK_ATTRIBUTE*)NativeMemory.AllocZeroed(count, (nuint)sizeof(CK_ATTRIBUTE));
             for (int i = 0; i < attrs.Length; i++)
-                t[i].type = U(attrs[i].AttributeType);
-            nuint rv = f(U(hSession), U(hObject), t, count);
+                t[i].type = ToULong(attrs[i].AttributeType);
+            nuint rv = f(ToULong(hSession), ToULong(hObject), t, count);
             for (int i = 0; rv == 0 && i < attrs.Length; i++)
                 t[i].value = NativeMemory.Alloc(t[i].valueLen);
             if (rv == 0)
-                rv = f(U(hSession), U(hObject), t, count);
+                rv = f(ToULong(hSession), ToULong(hObject), t, count);
             for (int i = 0; rv == 0 && i < attrs.Length; i++)
                 attrs[i].AttributeValue = IsULong(attrs[i].AttributeType) && t[i].valueLen == (nuint)sizeof(nuint)
-                    ? (object)I(*(nuint*)t[i].value)
+                    ? (object)ToInt(*(nuint*)t[i].value)
                     : new ReadOnlySpan<byte>(t[i].value, (int)t[i].valueLen).ToArray();
             Free(t, count);
-            return I(rv);
+            return ToInt(rv);
         }
 
         public override int C_SetAttributeValue(int hSession, int hObject, ICollection attrsColl)
         {
             nuint count;
             CK_ATTRIBUTE* t = Template(attrsColl, out count);
-            nuint rv = ((delegate* unmanaged<nuint, nuint, CK_ATTRIBUTE*, nuint, nuint>)F(nameof(C_SetAttributeValue)))(U(hSession), U(hObject), t, count);
+            nuint rv = ((delegate* unmanaged<nuint, nuint, CK_ATTRIBUTE*, nuint, nuint>)Function(nameof(C_SetAttributeValue)))(ToULong(hSession), ToULong(hObject), t, count);
             Free(t, count);
-            return I(rv);
+            return ToInt(rv);
         }
         #endregion
 
@@ -559,9 +559,9 @@ namespace Jaldelio.NCryptoki
         public override int C_DigestInit(int hSession, Mechanism mech)
         {
             CK_MECHANISM* m = Mech(mech);
-            nuint rv = ((delegate* unmanaged<nuint, CK_MECHANISM*, nuint>)F(nameof(C_DigestInit)))(U(hSession), m);
+            nuint rv = ((delegate* unmanaged<nuint, CK_MECHANISM*, nuint>)Function(nameof(C_DigestInit)))(ToULong(hSession), m);
             Free(m);
-            return I(rv);
+            return ToInt(rv);
         }
 
         public override int C_DigestUpdate(int hSession, IList<byte> part)
@@ -628,7 +628,7 @@ namespace Jaldelio.NCryptoki
         {
             byte[] d = Bytes(data), s = Bytes(signature);
             fixed (byte* pd = d, ps = s)
-                return I(((delegate* unmanaged<nuint, byte*, nuint, byte*, nuint, nuint>)F(nameof(C_Verify)))(U(hSession), pd, Len(d), ps, Len(s)));
+                return ToInt(((delegate* unmanaged<nuint, byte*, nuint, byte*, nuint, nuint>)Function(nameof(C_Verify)))(ToULong(hSession), pd, Len(d), ps, Len(s)));
         }
 
         public override int C_VerifyRecoverInit(int hSession, Mechanism mech, int hKey)
@@ -644,10 +644,10 @@ namespace Jaldelio.NCryptoki
             byte[] s = Bytes(signature), recovered = new byte[data.Count];
             nuint length = Len(recovered), rv;
             fixed (byte* ps = s, pr = recovered)
-                rv = ((delegate* unmanaged<nuint, byte*, nuint, byte*, nuint*, nuint>)F(nameof(C_VerifyRecover)))(U(hSession), ps, Len(s), pr, &length);
+                rv = ((delegate* unmanaged<nuint, byte*, nuint, byte*, nuint*, nuint>)Function(nameof(C_VerifyRecover)))(ToULong(hSession), ps, Len(s), pr, &length);
             for (int i = 0; rv == 0 && i < (int)length; i++)
                 data[i] = recovered[i];
-            return I(rv);
+            return ToInt(rv);
         }
 
         public override int C_EncryptInit(int hSession, Mechanism mech, int hKey)
@@ -712,11 +712,11 @@ namespace Jaldelio.NCryptoki
         #endregion
 
         #region Key management
-        public override int C_WrapKey(int hSession, Mechanism mech, int hWrappingKey, int hKey, IList<byte> wrapepdKey)
+        public override int C_WrapKey(int hSession, Mechanism mech, int hWrappingKey, int hKey, IList<byte> wrappedKey)
         {
-            IntPtr f = F(nameof(C_WrapKey));
+            IntPtr f = Function(nameof(C_WrapKey));
             CK_MECHANISM* m = Mech(mech);
-            int rv = Collect<byte>((p, n) => ((delegate* unmanaged<nuint, CK_MECHANISM*, nuint, nuint, byte*, nuint*, nuint>)f)(U(hSession), m, U(hWrappingKey), U(hKey), p, n), wrapepdKey.Add);
+            int rv = Collect<byte>((p, n) => ((delegate* unmanaged<nuint, CK_MECHANISM*, nuint, nuint, byte*, nuint*, nuint>)f)(ToULong(hSession), m, ToULong(hWrappingKey), ToULong(hKey), p, n), wrappedKey.Add);
             Free(m);
             return rv;
         }
@@ -728,16 +728,16 @@ namespace Jaldelio.NCryptoki
             CK_MECHANISM* m = Mech(pMechanism);
             CK_ATTRIBUTE* t = Template(attrsColl, out count);
             fixed (byte* w = wrapped)
-                rv = ((delegate* unmanaged<nuint, CK_MECHANISM*, nuint, byte*, nuint, CK_ATTRIBUTE*, nuint, nuint*, nuint>)F(nameof(C_UnwrapKey)))(U(hSession), m, U(hUnwrappingKey), w, Len(wrapped), t, count, &handle);
+                rv = ((delegate* unmanaged<nuint, CK_MECHANISM*, nuint, byte*, nuint, CK_ATTRIBUTE*, nuint, nuint*, nuint>)Function(nameof(C_UnwrapKey)))(ToULong(hSession), m, ToULong(hUnwrappingKey), w, Len(wrapped), t, count, &handle);
             Free(t, count);
             Free(m);
-            hKey = I(handle);
-            return I(rv);
+            hKey = ToInt(handle);
+            return ToInt(rv);
         }
 
         public override int C_DigestKey(int hSession, int hKey)
         {
-            return I(((delegate* unmanaged<nuint, nuint, nuint>)F(nameof(C_DigestKey)))(U(hSession), U(hKey)));
+            return ToInt(((delegate* unmanaged<nuint, nuint, nuint>)Function(nameof(C_DigestKey)))(ToULong(hSession), ToULong(hKey)));
         }
 
         public override int C_DeriveKey(int hSession, Mechanism pMechanism, int hBaseKey, ICollection pTemplate, out int phKey)
@@ -745,11 +745,11 @@ namespace Jaldelio.NCryptoki
             nuint count, handle = 0;
             CK_MECHANISM* m = Mech(pMechanism);
             CK_ATTRIBUTE* t = Template(pTemplate, out count);
-            nuint rv = ((delegate* unmanaged<nuint, CK_MECHANISM*, nuint, CK_ATTRIBUTE*, nuint, nuint*, nuint>)F(nameof(C_DeriveKey)))(U(hSession), m, U(hBaseKey), t, count, &handle);
+            nuint rv = ((delegate* unmanaged<nuint, CK_MECHANISM*, nuint, CK_ATTRIBUTE*, nuint, nuint*, nuint>)Function(nameof(C_DeriveKey)))(ToULong(hSession), m, ToULong(hBaseKey), t, count, &handle);
             Free(t, count);
             Free(m);
-            phKey = I(handle);
-            return I(rv);
+            phKey = ToInt(handle);
+            return ToInt(rv);
         }
 
         public override int C_GenerateKey(int hSession, Mechanism pMechanism, ICollection pTemplate, out int phKey)
@@ -757,11 +757,11 @@ namespace Jaldelio.NCryptoki
             nuint count, handle = 0;
             CK_MECHANISM* m = Mech(pMechanism);
             CK_ATTRIBUTE* t = Template(pTemplate, out count);
-            nuint rv = ((delegate* unmanaged<nuint, CK_MECHANISM*, CK_ATTRIBUTE*, nuint, nuint*, nuint>)F(nameof(C_GenerateKey)))(U(hSession), m, t, count, &handle);
+            nuint rv = ((delegate* unmanaged<nuint, CK_MECHANISM*, CK_ATTRIBUTE*, nuint, nuint*, nuint>)Function(nameof(C_GenerateKey)))(ToULong(hSession), m, t, count, &handle);
             Free(t, count);
             Free(m);
-            phKey = I(handle);
-            return I(rv);
+            phKey = ToInt(handle);
+            return ToInt(rv);
         }
 
         public override int C_GenerateKeyPair(int hSession, Mechanism pMechanism, ICollection pubKeyAttrsColl, ICollection priKeyAttrsColl, out int phPubKey, out int phPriKey)
@@ -769,13 +769,13 @@ namespace Jaldelio.NCryptoki
             nuint pubCount, priCount, pub = 0, pri = 0;
             CK_MECHANISM* m = Mech(pMechanism);
             CK_ATTRIBUTE* tPub = Template(pubKeyAttrsColl, out pubCount), tPri = Template(priKeyAttrsColl, out priCount);
-            nuint rv = ((delegate* unmanaged<nuint, CK_MECHANISM*, CK_ATTRIBUTE*, nuint, CK_ATTRIBUTE*, nuint, nuint*, nuint*, nuint>)F(nameof(C_GenerateKeyPair)))(U(hSession), m, tPub, pubCount, tPri, priCount, &pub, &pri);
+            nuint rv = ((delegate* unmanaged<nuint, CK_MECHANISM*, CK_ATTRIBUTE*, nuint, CK_ATTRIBUTE*, nuint, nuint*, nuint*, nuint>)Function(nameof(C_GenerateKeyPair)))(ToULong(hSession), m, tPub, pubCount, tPri, priCount, &pub, &pri);
             Free(tPub, pubCount);
             Free(tPri, priCount);
             Free(m);
-            phPubKey = I(pub);
-            phPriKey = I(pri);
-            return I(rv);
+            phPubKey = ToInt(pub);
+            phPriKey = ToInt(pri);
+            return ToInt(rv);
         }
         #endregion
 
@@ -795,10 +795,10 @@ namespace Jaldelio.NCryptoki
             byte[] bytes = new byte[len];
             nuint rv;
             fixed (byte* p = bytes)
-                rv = ((delegate* unmanaged<nuint, byte*, nuint, nuint>)F(nameof(C_GenerateRandom)))(U(hSession), p, U(len));
+                rv = ((delegate* unmanaged<nuint, byte*, nuint, nuint>)Function(nameof(C_GenerateRandom)))(ToULong(hSession), p, ToULong(len));
             for (int i = 0; rv == 0 && i < len; i++)
                 random.Add(bytes[i]);
-            return I(rv);
+            return ToInt(rv);
         }
 
         public override int C_SeedRandom(int hSession, IList<byte> pSeed)
@@ -815,7 +815,7 @@ namespace Jaldelio.NCryptoki
         {
             byte[] state = Bytes(pOperationState);
             fixed (byte* p = state)
-                return I(((delegate* unmanaged<nuint, byte*, nuint, nuint, nuint, nuint>)F(nameof(C_SetOperationState)))(U(hSession), p, Len(state), U(hEncryptionKey), U(hAuthenticationKey)));
+                return ToInt(((delegate* unmanaged<nuint, byte*, nuint, nuint, nuint, nuint>)Function(nameof(C_SetOperationState)))(ToULong(hSession), p, Len(state), ToULong(hEncryptionKey), ToULong(hAuthenticationKey)));
         }
         #endregion
     }

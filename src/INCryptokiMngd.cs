@@ -103,7 +103,7 @@ namespace Jaldelio.NCryptoki
 		public  abstract Int32 C_DecryptVerifyUpdate(Int32 hSession,  System.Collections.Generic.IList<byte> part,  System.Collections.Generic.IList<byte> decrypt);
 				///////////////////////////////////////////////////////
 				///  Cryptoki API function encapsulate, Section 5.10, key management
-		public  abstract Int32 C_WrapKey(Int32 hSession, Mechanism mech, Int32 hWrappingKey, Int32 hKey, System.Collections.Generic.IList<byte> wrapepdKey);
+		public  abstract Int32 C_WrapKey(Int32 hSession, Mechanism mech, Int32 hWrappingKey, Int32 hKey, System.Collections.Generic.IList<byte> wrappedKey);
 		public  abstract Int32 C_UnwrapKey(Int32 hSession, Mechanism pMechanism, Int32 hUnwrappingKey, System.Collections.Generic.IList<byte> pWrappedKey, 
 			System.Collections.ICollection attrsColl, out Int32 hKey);
 		public  abstract Int32 C_DigestKey(Int32 hSession, Int32 hKey);

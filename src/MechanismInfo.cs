@@ -67,10 +67,10 @@ namespace Jaldelio.NCryptoki
 
         /* constructors */
         
-        internal MechanismInfo( int mechanism, int mechanismType, INCryptokiMngd cryptokiPkg )
+        internal MechanismInfo( int slotID, int mechanismType, INCryptokiMngd cryptokiPkg )
         {
             _mechType = mechanismType;
-            long retCode = cryptokiPkg.C_GetMechanismInfo( mechanism, _mechType, this );
+            long retCode = cryptokiPkg.C_GetMechanismInfo( slotID, _mechType, this );
             if( retCode != 0L )
                 throw new CryptokiException( retCode );
         }

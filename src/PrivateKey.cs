@@ -5,8 +5,8 @@ namespace Jaldelio.NCryptoki
     [System.Runtime.InteropServices.ComVisibleAttribute(true)]
     public class PrivateKey : Key, IPrivateKey
     {
-        internal PrivateKey( int object_handle, int sessionHandle, INCryptokiMngd sessionMngd )
-            : base( object_handle, sessionHandle, sessionMngd )
+        internal PrivateKey( int hSession, int hObject, INCryptokiMngd cryptoki )
+            : base( hSession, hObject, cryptoki )
         {
             // the object class is set directly instead of being read
             // back from the token through CKA_CLASS

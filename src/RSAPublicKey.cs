@@ -5,8 +5,8 @@ namespace Jaldelio.NCryptoki
     [System.Runtime.InteropServices.ComVisibleAttribute(true)]
     public class RSAPublicKey : PublicKey, IRSAPublicKey
     {
-        internal RSAPublicKey( int object_handle, int sessionHandle, INCryptokiMngd sessionMngd )
-            : base( object_handle, sessionHandle, sessionMngd )
+        internal RSAPublicKey( int hSession, int hObject, INCryptokiMngd cryptoki )
+            : base( hSession, hObject, cryptoki )
         {
         }
 

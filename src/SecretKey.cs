@@ -5,8 +5,8 @@ namespace Jaldelio.NCryptoki
     [System.Runtime.InteropServices.ComVisibleAttribute(true)]
     public class SecretKey : Key, ISecretKey
     {
-        internal SecretKey( int object_handle, int sessionHandle, INCryptokiMngd sessionMngd )
-            : base( object_handle, sessionHandle, sessionMngd )
+        internal SecretKey( int hSession, int hObject, INCryptokiMngd cryptoki )
+            : base( hSession, hObject, cryptoki )
         {
             this.m_class = 4;     // CKO_SECRET_KEY
         }
