@@ -44,7 +44,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (int)this.Attributes[128].AttributeValue;
+                return (int)this.Attributes[ObjectAttribute.CKA_CERTIFICATE_TYPE].AttributeValue;
             }
         }
         /// <summary>
@@ -54,7 +54,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (byte[])this.Attributes[130].AttributeValue;
+                return (byte[])this.Attributes[ObjectAttribute.CKA_SERIAL_NUMBER].AttributeValue;
             }
         }
         /// <summary>
@@ -64,7 +64,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (byte[])this.Attributes[17].AttributeValue;
+                return (byte[])this.Attributes[ObjectAttribute.CKA_VALUE].AttributeValue;
             }
         }
         /// <summary>
@@ -109,6 +109,6 @@ namespace Jaldelio.NCryptoki
         /// <summary>
         /// Get the Clock value of clock object
         /// </summary>
-        public byte[] ClockValue { get { return (byte[])this.Attributes[17].AttributeValue; } }
+        public byte[] ClockValue { get { return (byte[])this.Attributes[ObjectAttribute.CKA_VALUE].AttributeValue; } }
     }
 }

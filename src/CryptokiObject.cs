@@ -67,7 +67,7 @@ namespace Jaldelio.NCryptoki
 
         internal static CryptokiObject ConstructObject(int hSession, int hObject, INCryptokiMngd cryptokichild)
         {
-            ObjectAttribute objClass = new ObjectAttribute(0);
+            ObjectAttribute objClass = new ObjectAttribute(ObjectAttribute.CKA_CLASS);
             List<ObjectAttribute> attList = new List<ObjectAttribute>();
             attList.Add(objClass);
             long nRet = cryptokichild.C_GetAttributeValue(hSession, hObject, attList);
@@ -97,7 +97,7 @@ namespace Jaldelio.NCryptoki
 
         internal static CryptokiObject ConstructPrivateKey(int hSession, int hObject, INCryptokiMngd cryptokichild)
         {
-            ObjectAttribute attKeyType = new ObjectAttribute(256);
+            ObjectAttribute attKeyType = new ObjectAttribute(ObjectAttribute.CKA_KEY_TYPE);
             List<ObjectAttribute> attList = new List<ObjectAttribute>();
             attList.Add(attKeyType);
             long nRet = cryptokichild.C_GetAttributeValue(hSession, hObject, attList);
@@ -106,17 +106,17 @@ namespace Jaldelio.NCryptoki
 
             switch ((int)attKeyType.AttributeValue)
             {
-                case 0:
+                case Key.CKK_RSA:
                     return new RSAPrivateKey(hSession, hObject, cryptokichild);
-                case 1:
+                case Key.CKK_DSA:
                     return new DSAPrivateKey(hSession, hObject, cryptokichild);
-                case 3:
+                case Key.CKK_EC:
                     return new ECPrivateKey(hSession, hObject, cryptokichild);
-                case 2:
+                case Key.CKK_DH:
                     return new DHPrivateKey(hSession, hObject, cryptokichild);
-                case 5:
+                case Key.CKK_KEA:
                     return new KEAPrivateKey(hSession, hObject, cryptokichild);
-                case 4:
+                case Key.CKK_X9_42_DH:
                     return new X942DHPrivateKey(hSession, hObject, cryptokichild);
                 default:
                     return new CryptokiObject(hSession, hObject, cryptokichild);
@@ -125,7 +125,7 @@ namespace Jaldelio.NCryptoki
 
         internal static CryptokiObject ConstructPublicKey(int hSession, int hObject, INCryptokiMngd cryptokichild)
         {
-            ObjectAttribute attKeyType = new ObjectAttribute(256);
+            ObjectAttribute attKeyType = new ObjectAttribute(ObjectAttribute.CKA_KEY_TYPE);
             List<ObjectAttribute> attList = new List<ObjectAttribute>();
             attList.Add(attKeyType);
             long nRet = cryptokichild.C_GetAttributeValue(hSession, hObject, attList);
@@ -134,17 +134,17 @@ namespace Jaldelio.NCryptoki
 
             switch ((int)attKeyType.AttributeValue)
             {
-                case 0:
+                case Key.CKK_RSA:
                     return new RSAPublicKey(hSession, hObject, cryptokichild);
-                case 1:
+                case Key.CKK_DSA:
                     return new DSAPublicKey(hSession, hObject, cryptokichild);
-                case 3:
+                case Key.CKK_EC:
                     return new ECPublicKey(hSession, hObject, cryptokichild);
-                case 2:
+                case Key.CKK_DH:
                     return new DHPublicKey(hSession, hObject, cryptokichild);
-                case 5:
+                case Key.CKK_KEA:
                     return new KEAPublicKey(hSession, hObject, cryptokichild);
-                case 4:
+                case Key.CKK_X9_42_DH:
                     return new X942DHPublicKey(hSession, hObject, cryptokichild);
                 default:
                     throw new CryptokiException(-3);
@@ -154,7 +154,7 @@ namespace Jaldelio.NCryptoki
 
         internal static CryptokiObject ConstructCertificate(int hSession, int hObject, INCryptokiMngd cryptokichild)
         {
-            ObjectAttribute attKeyType = new ObjectAttribute(128);
+            ObjectAttribute attKeyType = new ObjectAttribute(ObjectAttribute.CKA_CERTIFICATE_TYPE);
             List<ObjectAttribute> attList = new List<ObjectAttribute>();
             attList.Add(attKeyType);
             long nRet = cryptokichild.C_GetAttributeValue(hSession, hObject, attList);

@@ -17,15 +17,15 @@ namespace Jaldelio.NCryptoki
         /// <summary>
         /// Gets the prime (p) of DH public key object
         /// </summary>
-        public byte[] Prime { get { return (byte[])this.Attributes[304].AttributeValue; } }
+        public byte[] Prime { get { return (byte[])this.Attributes[ObjectAttribute.CKA_PRIME].AttributeValue; } }
         /// <summary>
         /// Gets the base (g) of DH public key object
         /// </summary>
-        public byte[] Base { get { return (byte[])this.Attributes[306].AttributeValue; } }
+        public byte[] Base { get { return (byte[])this.Attributes[ObjectAttribute.CKA_BASE].AttributeValue; } }
         /// <summary>
         /// Gets the public value (y) of DH public key object
         /// </summary>
-        public byte[] KeyValue { get { return (byte[])this.Attributes[17].AttributeValue; } }
+        public byte[] KeyValue { get { return (byte[])this.Attributes[ObjectAttribute.CKA_VALUE].AttributeValue; } }
     }
 
     /// <summary>
@@ -43,18 +43,18 @@ namespace Jaldelio.NCryptoki
         /// <summary>
         /// Gets the prime (p) of DH private key object
         /// </summary>
-        public byte[] Prime { get { return (byte[])this.Attributes[304].AttributeValue; } }
+        public byte[] Prime { get { return (byte[])this.Attributes[ObjectAttribute.CKA_PRIME].AttributeValue; } }
         /// <summary>
         /// Gets the base (g) of DH private key object
         /// </summary>
-        public byte[] Base { get { return (byte[])this.Attributes[306].AttributeValue; } }
+        public byte[] Base { get { return (byte[])this.Attributes[ObjectAttribute.CKA_BASE].AttributeValue; } }
         /// <summary>
         /// Gets the private value (x) of DH private key object
         /// </summary>
-        public byte[] KeyValue { get { return (byte[])this.Attributes[17].AttributeValue; } }
+        public byte[] KeyValue { get { return (byte[])this.Attributes[ObjectAttribute.CKA_VALUE].AttributeValue; } }
         /// <summary>
         /// Gets the length in bits of the private value (x) of DH private key object
         /// </summary>
-        public int ValueBits { get { return (int)this.Attributes[352].AttributeValue; } }
+        public int ValueBits { get { return (int)this.Attributes[ObjectAttribute.CKA_VALUE_BITS].AttributeValue; } }
     }
 }

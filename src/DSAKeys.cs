@@ -19,19 +19,19 @@ namespace Jaldelio.NCryptoki
         /// <summary>
         /// Gets the prime (p) of DSA public key object
         /// </summary>
-        public byte[] Prime { get { return (byte[])this.Attributes[304].AttributeValue; } }
+        public byte[] Prime { get { return (byte[])this.Attributes[ObjectAttribute.CKA_PRIME].AttributeValue; } }
         /// <summary>
         /// Gets the subprime (q) of DSA public key object
         /// </summary>
-        public byte[] SubPrime { get { return (byte[])this.Attributes[305].AttributeValue; } }
+        public byte[] SubPrime { get { return (byte[])this.Attributes[ObjectAttribute.CKA_SUBPRIME].AttributeValue; } }
         /// <summary>
         /// Gets the base (g) of DSA public key object
         /// </summary>
-        public byte[] Base { get { return (byte[])this.Attributes[306].AttributeValue; } }
+        public byte[] Base { get { return (byte[])this.Attributes[ObjectAttribute.CKA_BASE].AttributeValue; } }
         /// <summary>
         /// Gets the public value (y) of DSA public key object
         /// </summary>
-        public byte[] KeyValue { get { return (byte[])this.Attributes[17].AttributeValue; } }
+        public byte[] KeyValue { get { return (byte[])this.Attributes[ObjectAttribute.CKA_VALUE].AttributeValue; } }
     }
 
     /// <summary>
@@ -49,18 +49,18 @@ namespace Jaldelio.NCryptoki
         /// <summary>
         /// Gets the prime (p) of DSA private key object
         /// </summary>
-        public byte[] Prime { get { return (byte[])this.Attributes[304].AttributeValue; } }
+        public byte[] Prime { get { return (byte[])this.Attributes[ObjectAttribute.CKA_PRIME].AttributeValue; } }
         /// <summary>
         /// Gets the subprime (q) of DSA private key object
         /// </summary>
-        public byte[] SubPrime { get { return (byte[])this.Attributes[305].AttributeValue; } }
+        public byte[] SubPrime { get { return (byte[])this.Attributes[ObjectAttribute.CKA_SUBPRIME].AttributeValue; } }
         /// <summary>
         /// Gets the base (g) of DSA private key object
         /// </summary>
-        public byte[] Base { get { return (byte[])this.Attributes[306].AttributeValue; } }
+        public byte[] Base { get { return (byte[])this.Attributes[ObjectAttribute.CKA_BASE].AttributeValue; } }
         /// <summary>
         /// Gets the private value (x) of DSA private key object
         /// </summary>
-        public byte[] KeyValue { get { return (byte[])this.Attributes[17].AttributeValue; } }
+        public byte[] KeyValue { get { return (byte[])this.Attributes[ObjectAttribute.CKA_VALUE].AttributeValue; } }
     }
 }

@@ -23,7 +23,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (byte[])this.Attributes[17].AttributeValue;
+                return (byte[])this.Attributes[ObjectAttribute.CKA_VALUE].AttributeValue;
             }
         }
         /// <summary>
@@ -33,7 +33,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (string)this.Attributes[16].AttributeValue;
+                return (string)this.Attributes[ObjectAttribute.CKA_APPLICATION].AttributeValue;
             }
         }
     }

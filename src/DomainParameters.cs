@@ -24,7 +24,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (bool)this.Attributes[355].AttributeValue;
+                return (bool)this.Attributes[ObjectAttribute.CKA_LOCAL].AttributeValue;
             }
         }
         /// <summary>
@@ -34,7 +34,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (int)this.Attributes[256].AttributeValue;
+                return (int)this.Attributes[ObjectAttribute.CKA_KEY_TYPE].AttributeValue;
             }
         }
         /// <summary>
@@ -44,7 +44,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (byte[])this.Attributes[304].AttributeValue;
+                return (byte[])this.Attributes[ObjectAttribute.CKA_PRIME].AttributeValue;
             }
         }
         /// <summary>
@@ -54,7 +54,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (byte[])this.Attributes[306].AttributeValue;
+                return (byte[])this.Attributes[ObjectAttribute.CKA_BASE].AttributeValue;
             }
         }
         /// <summary>
@@ -64,7 +64,7 @@ namespace Jaldelio.NCryptoki
         {
             get
             {
-                return (int)this.Attributes[307].AttributeValue;
+                return (int)this.Attributes[ObjectAttribute.CKA_PRIME_BITS].AttributeValue;
             }
         }
     }

@@ -17,11 +17,11 @@ namespace Jaldelio.NCryptoki
         /// <summary>
         /// Gets the EC parameter of EC Public object
         /// </summary>
-        public byte[] ECParameters { get { return (byte[])this.Attributes[384].AttributeValue; } }
+        public byte[] ECParameters { get { return (byte[])this.Attributes[ObjectAttribute.CKA_ECDSA_PARAMS].AttributeValue; } }
         /// <summary>
         /// Gets the EC Point Q of EC Public object
         /// </summary>
-        public byte[] ECPoint { get { return (byte[])this.Attributes[385].AttributeValue; } }
+        public byte[] ECPoint { get { return (byte[])this.Attributes[ObjectAttribute.CKA_EC_POINT].AttributeValue; } }
     }
 
     /// <summary>
@@ -39,10 +39,10 @@ namespace Jaldelio.NCryptoki
         /// <summary>
         /// Gets the EC parameter of EC Private object
         /// </summary>
-        public byte[] ECParameters { get { return (byte[])this.Attributes[384].AttributeValue; } }
+        public byte[] ECParameters { get { return (byte[])this.Attributes[ObjectAttribute.CKA_ECDSA_PARAMS].AttributeValue; } }
         /// <summary>
         /// Gets the KeyValue of EC Private object
         /// </summary>
-        public byte[] KeyValue { get { return (byte[])this.Attributes[17].AttributeValue; } }
+        public byte[] KeyValue { get { return (byte[])this.Attributes[ObjectAttribute.CKA_VALUE].AttributeValue; } }
     }
 }

@@ -10,7 +10,7 @@ namespace Jaldelio.NCryptoki
         {
             // the object class is set directly instead of being read
             // back from the token through CKA_CLASS
-            this.m_class = 3;     // CKO_PRIVATE_KEY
+            this.m_class = CKO_PRIVATE_KEY;
         }
 
         public byte[] Subject

@@ -8,7 +8,7 @@ namespace Jaldelio.NCryptoki
         internal SecretKey( int hSession, int hObject, INCryptokiMngd cryptoki )
             : base( hSession, hObject, cryptoki )
         {
-            this.m_class = 4;     // CKO_SECRET_KEY
+            this.m_class = CKO_SECRET_KEY;
         }
 
 

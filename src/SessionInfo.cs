@@ -28,7 +28,7 @@ namespace Jaldelio.NCryptoki
 			try {
 				rv = cryptoki.C_GetSessionInfo(hSession, this);
 			} catch(Exception) {
-				throw new CryptokiException(5);
+				throw new CryptokiException(CryptokiException.CKR_GENERAL_ERROR);
 			}
 			if (rv != 0) {
 				throw new CryptokiException(rv);

@@ -171,7 +171,7 @@ namespace Jaldelio.NCryptoki
 			try {
 				rv = m_cryptoki.C_GetTokenInfo(m_slotID, this);
 			} catch(Exception) {
-				throw new CryptokiException(5);
+				throw new CryptokiException(CryptokiException.CKR_GENERAL_ERROR);
 			}
 			if (rv != 0) {
 				throw new CryptokiException(rv);
