@@ -360,7 +360,7 @@ namespace Jaldelio.NCryptoki
         /// <returns>If success, a NCKM2_RV value, 0 for CKR_OK, otherwise error code.</returns>
         public int Destroy(CryptokiObject obj)
         {
-            return (int)m_cryptoki.C_DestroyObject(m_hSession, obj.Handle);
+            return m_cryptoki.C_DestroyObject(m_hSession, obj.Handle);
         }
         #endregion
 

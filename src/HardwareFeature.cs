@@ -19,12 +19,12 @@ namespace Jaldelio.NCryptoki
 
 		public  int  FeatureType
 		{
-			get { return  (int)this.Attributes[(int)ObjectAttribute.CKA_HW_FEATURE_TYPE].AttributeValue; }
+			get { return  (int)this.Attributes[ObjectAttribute.CKA_HW_FEATURE_TYPE].AttributeValue; }
 		}
 
 		public  byte [] FeatureValue
 		{
-			get { return  (byte [])this.Attributes[(int)ObjectAttribute.CKA_VALUE].AttributeValue; }
+			get { return  (byte [])this.Attributes[ObjectAttribute.CKA_VALUE].AttributeValue; }
 		}
 
 	}

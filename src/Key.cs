@@ -43,7 +43,7 @@ namespace Jaldelio.NCryptoki
 
 		public  int  KeyType
 		{
-			get { return  (int)this.Attributes[(int)ObjectAttribute.CKA_KEY_TYPE].AttributeValue; }
+			get { return  (int)this.Attributes[ObjectAttribute.CKA_KEY_TYPE].AttributeValue; }
 		}
 
 		public  string  KeyTypeName
@@ -68,7 +68,7 @@ namespace Jaldelio.NCryptoki
 
 		public  int  KeyGenMechanismType
 		{
-			get { return  (int)this.Attributes[(int)ObjectAttribute.CKA_KEY_GEN_MECHANISM].AttributeValue; }
+			get { return  (int)this.Attributes[ObjectAttribute.CKA_KEY_GEN_MECHANISM].AttributeValue; }
 		}
 
 		public  string  KeyGenMechanismTypeName
@@ -98,7 +98,7 @@ namespace Jaldelio.NCryptoki
 		/// </summary>
 		public  byte [] ID
 		{
-			get { return  (byte [])this.Attributes[(int)ObjectAttribute.CKA_ID].AttributeValue; }
+			get { return  (byte [])this.Attributes[ObjectAttribute.CKA_ID].AttributeValue; }
 		}
 
 		/// <summary>
@@ -106,7 +106,7 @@ namespace Jaldelio.NCryptoki
 		/// </summary>
 		public  string  StartDate
 		{
-			get { return  (string)this.Attributes[(int)(ObjectAttribute.CKA_START_DATE)].AttributeValue; }
+			get { return  (string)this.Attributes[ObjectAttribute.CKA_START_DATE].AttributeValue; }
 		}
 
 		/// <summary>
@@ -114,7 +114,7 @@ namespace Jaldelio.NCryptoki
 		/// </summary>
 		public  string  EndDate
 		{
-			get { return  (string)this.Attributes[(int)(ObjectAttribute.CKA_END_DATE)].AttributeValue; }
+			get { return  (string)this.Attributes[ObjectAttribute.CKA_END_DATE].AttributeValue; }
 
 		}
 
@@ -123,7 +123,7 @@ namespace Jaldelio.NCryptoki
 		/// </summary>
 		public  bool  Derive
 		{
-			get { return  (bool)this.Attributes[(int)ObjectAttribute.CKA_DERIVE].AttributeValue; }
+			get { return  (bool)this.Attributes[ObjectAttribute.CKA_DERIVE].AttributeValue; }
 		}
 
 		/// <summary>
@@ -131,7 +131,7 @@ namespace Jaldelio.NCryptoki
 		/// </summary>
 		public  bool  Local
 		{
-			get { return  (bool)this.Attributes[(int)ObjectAttribute.CKA_LOCAL].AttributeValue; }
+			get { return  (bool)this.Attributes[ObjectAttribute.CKA_LOCAL].AttributeValue; }
 		}
 
 	}

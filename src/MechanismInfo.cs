@@ -157,7 +157,7 @@ namespace Jaldelio.NCryptoki
 
         public MechanismInfo FindMechanism( int type )
         {
-            return (MechanismInfo)_mechanisms[type];
+            return _mechanisms[type];
         }
 
         internal void AddMechanism( MechanismInfo mechInfo )

@@ -191,7 +191,7 @@ namespace Jaldelio.NCryptoki
                     case ObjectAttribute.CKA_RESET_ON_INIT:
                     case ObjectAttribute.CKA_HAS_RESET:
                     case ObjectAttribute.CKA_SECONDARY_AUTH:
-                        return ( _rawValue[0] == (byte)0 ? false : true );
+                        return _rawValue[0] != 0;
                 
                     // return value as I32, need full 4 bytes
                     case ObjectAttribute.CKA_CLASS:
@@ -263,7 +263,7 @@ namespace Jaldelio.NCryptoki
                 if( value is byte )
                 {
                     byte[] l_raw = new byte[4];
-                    l_raw[0] = (byte)((byte)(value));
+                    l_raw[0] = (byte)value;
                     l_raw[1] = 0;
                     l_raw[2] = 0;
                     l_raw[3] = 0;

@@ -25,10 +25,9 @@ namespace Jaldelio.NCryptoki
 		
 		internal Session(int slotID,int flags,object app, Delegate notify, INCryptokiMngd cryptoki)
 		{
-			int rv = 0;
-			int hSession = 0;
+			int hSession;
 			m_cryptoki = cryptoki;
-			rv = m_cryptoki.C_OpenSession(slotID, flags, out hSession);
+			int rv = m_cryptoki.C_OpenSession(slotID, flags, out hSession);
 			if (rv != 0) {
 				throw new CryptokiException(rv);
 			}
@@ -323,8 +322,7 @@ namespace Jaldelio.NCryptoki
 		public Key UnwrapKey(Mechanism mech, Key unwrappingKey, [In, MarshalAs(UnmanagedType.LPArray)]byte[] wrappedKey, CryptokiCollection attList)
 		{
 			int hKey;
-			long rv = 0;
-			rv = m_cryptoki.C_UnwrapKey(m_session, mech, unwrappingKey.Handle, wrappedKey, attList, out hKey);
+			long rv = m_cryptoki.C_UnwrapKey(m_session, mech, unwrappingKey.Handle, wrappedKey, attList, out hKey);
 			if (rv != 0) {
 				throw new CryptokiException(rv);
 			}
@@ -334,9 +332,8 @@ namespace Jaldelio.NCryptoki
 		
 		public Key GenerateKey(Mechanism mech, CryptokiCollection attList)
 		{
-			int hKey = 0;
-			long rv = 0;
-			rv = m_cryptoki.C_GenerateKey(m_session, mech, attList, out hKey);
+			int hKey;
+			long rv = m_cryptoki.C_GenerateKey(m_session, mech, attList, out hKey);
 			if (rv != 0) {
 				throw new CryptokiException(rv);
 			}
@@ -346,8 +343,7 @@ namespace Jaldelio.NCryptoki
 		public Key[] GenerateKeyPair(Mechanism mech, CryptokiCollection attListPub, CryptokiCollection attListPri)
 		{
 			int hPubKey, hPriKey;
-			long rv = 0;
-			rv = m_cryptoki.C_GenerateKeyPair(m_session, mech, attListPub, attListPri, out hPubKey, out hPriKey);
+			long rv = m_cryptoki.C_GenerateKeyPair(m_session, mech, attListPub, attListPri, out hPubKey, out hPriKey);
 			if (rv != 0) {
 				throw new CryptokiException(rv);
 			}
@@ -360,8 +356,7 @@ namespace Jaldelio.NCryptoki
 		public byte [] GenerateRandom(int len)
 		{
 			List<byte> bytes = new List<byte>(len);
-			long rv = 0;
-			rv = m_cryptoki.C_GenerateRandom(m_session, bytes, len);
+			long rv = m_cryptoki.C_GenerateRandom(m_session, bytes, len);
 			if (rv != 0) {
 				throw new CryptokiException(rv);
 			}

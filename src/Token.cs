@@ -26,8 +26,7 @@ namespace Jaldelio.NCryptoki
 			get {
 				MechanismList mechList = new MechanismList();
 				List <int> mechanisms = new List<int>();
-				int rv=0;
-				rv = m_cryptoki.C_GetMechanismList(m_slotID, mechanisms);
+				int rv = m_cryptoki.C_GetMechanismList(m_slotID, mechanisms);
 				if (rv != 0) {
 					throw new CryptokiException(rv);
 				}
