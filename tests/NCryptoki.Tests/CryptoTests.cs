@@ -7,7 +7,7 @@ using Xunit;
 namespace NCryptoki.Tests
 {
     /// <summary>
-    /// Jobs 15 to 18: encryption, signatures, digests and key wrapping.
+    /// Encryption, signatures, digests and key wrapping.
     /// </summary>
     [Collection("SoftHSM")]
     public class CryptoTests

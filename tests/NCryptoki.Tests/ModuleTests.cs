@@ -6,7 +6,7 @@ using Xunit;
 namespace NCryptoki.Tests
 {
     /// <summary>
-    /// Jobs 1 to 7, 23 and 24: the module, its slots, tokens and mechanisms, events and errors.
+    /// The module, its slots, tokens and mechanisms, events and errors.
     /// </summary>
     [Collection("SoftHSM")]
     public class ModuleTests

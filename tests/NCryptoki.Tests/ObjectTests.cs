@@ -8,7 +8,7 @@ using X509Certificate = Jaldelio.NCryptoki.X509Certificate;
 namespace NCryptoki.Tests
 {
     /// <summary>
-    /// Jobs 12 to 14: objects, the classes they come back as, and key generation.
+    /// Objects, the classes they come back as, and key generation.
     /// </summary>
     [Collection("SoftHSM")]
     public class ObjectTests
@@ -31,18 +31,18 @@ namespace NCryptoki.Tests
             Session session = m_hsm.UserSession();
             CryptokiObject data = session.Objects.Create(new CryptokiCollection {
                 new ObjectAttribute(ObjectAttribute.CKA_CLASS, CryptokiObject.CKO_DATA),
-                new ObjectAttribute(ObjectAttribute.CKA_LABEL, "job 12"),
+                new ObjectAttribute(ObjectAttribute.CKA_LABEL, "data"),
                 new ObjectAttribute(ObjectAttribute.CKA_VALUE, new byte[] { 1, 2, 3 }) });
             Assert.Equal(CryptokiObject.CKO_DATA, data.Class);
             Assert.Equal("DATA", data.ClassName);
             Assert.Equal(-1, data.Size);    // CK_UNAVAILABLE_INFORMATION
-            Assert.Equal("job 12", data.Attributes[ObjectAttribute.CKA_LABEL].AttributeValue);
+            Assert.Equal("data", data.Attributes[ObjectAttribute.CKA_LABEL].AttributeValue);
             Assert.Equal(CryptokiException.CKR_ATTRIBUTE_TYPE_INVALID,
                 Assert.Throws<CryptokiException>(() => data.Attributes[ObjectAttribute.CKA_MODULUS]).ErrorCode);
 
             data.Attributes[ObjectAttribute.CKA_LABEL] = new ObjectAttribute(ObjectAttribute.CKA_LABEL, "renamed");
             Assert.Equal(data.Handle, session.Objects.Find(Labelled("renamed")).Handle);
-            Assert.Null(session.Objects.Find(Labelled("job 12")));
+            Assert.Null(session.Objects.Find(Labelled("data")));
 
             // an Ed25519 public key has no class here: finding it throws, and the search must still end
             byte[] point = new byte[34];

@@ -5,7 +5,7 @@ using Xunit;
 namespace NCryptoki.Tests
 {
     /// <summary>
-    /// Jobs 8 to 11 and 19 to 22: sessions, login, PINs, token initialisation, random numbers
+    /// Sessions, login, PINs, token initialisation, random numbers
     /// and the calls that SoftHSM refuses.
     /// </summary>
     [Collection("SoftHSM")]

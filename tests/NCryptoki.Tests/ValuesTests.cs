@@ -5,7 +5,7 @@ using Xunit;
 namespace NCryptoki.Tests
 {
     /// <summary>
-    /// Job 25: values and names that need no module.
+    /// Values and names that need no module.
     /// </summary>
     public class ValuesTests
     {
