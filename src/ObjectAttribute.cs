@@ -191,7 +191,12 @@ namespace Jaldelio.NCryptoki
                     case ObjectAttribute.CKA_RESET_ON_INIT:
                     case ObjectAttribute.CKA_HAS_RESET:
                     case ObjectAttribute.CKA_SECONDARY_AUTH:
-                        return _rawValue[0] != 0;
+                    case ObjectAttribute.CKA_TRUSTED:
+                    case ObjectAttribute.CKA_ALWAYS_AUTHENTICATE:
+                    case ObjectAttribute.CKA_WRAP_WITH_TRUSTED:
+                        if( _rawValue != null )
+                            return _rawValue[0] != 0;
+                        return false;    // NULL Attribute
                 
                     // return value as I32, need full 4 bytes
                     case ObjectAttribute.CKA_CLASS:
@@ -204,6 +209,8 @@ namespace Jaldelio.NCryptoki
                     case ObjectAttribute.CKA_VALUE_LEN:
                     case ObjectAttribute.CKA_KEY_GEN_MECHANISM:
                     case ObjectAttribute.CKA_PRIME_BITS:
+                        if( _rawValue == null )
+                            return 0;    // NULL Attribute
                         return (Int32)(_rawValue[0] + ((_rawValue[1] << 8) & 0xFF00) + ((_rawValue[2] << 16) & 0xFF0000) + ((_rawValue[3] << 24) & 0xFF000000));
                     
                     // return value as UTF-8 converted string

@@ -194,6 +194,8 @@ namespace NCryptoki.Tests
             Assert.Equal(new byte[] { 1, 0, 1 }, rsaPublic.PublicExponent);
             Assert.Equal(rsaPublic.Modulus, rsaPrivate.Modulus);
             Assert.Equal("RSA_PKCS_KEY_PAIR_GEN", rsaPrivate.KeyGenMechanismTypeName);
+            Assert.Equal(false, rsaPrivate.Attributes[ObjectAttribute.CKA_ALWAYS_AUTHENTICATE].AttributeValue);
+            Assert.Equal(false, rsaPrivate.Attributes[ObjectAttribute.CKA_WRAP_WITH_TRUSTED].AttributeValue);
 
             byte[] p256 = { 0x06, 0x08, 0x2A, 0x86, 0x48, 0xCE, 0x3D, 0x03, 0x01, 0x07 };
             Key[] ec = session.GenerateKeyPair(Mechanism.ECDSA_KEY_PAIR_GEN,

@@ -24,6 +24,8 @@ namespace NCryptoki.Tests
             ObjectAttribute label = new ObjectAttribute(ObjectAttribute.CKA_LABEL, "é label");
             Assert.Equal("é label", label.AttributeValue);
             Assert.Equal(string.Empty, new ObjectAttribute(ObjectAttribute.CKA_LABEL).AttributeValue);
+            Assert.Equal(false, new ObjectAttribute(ObjectAttribute.CKA_TOKEN).AttributeValue);
+            Assert.Equal(0, new ObjectAttribute(ObjectAttribute.CKA_CLASS).AttributeValue);
 
             ObjectAttribute value = new ObjectAttribute(ObjectAttribute.CKA_VALUE, new byte[] { 9, 8 });
             Assert.Equal(new byte[] { 9, 8 }, value.AttributeValue);
