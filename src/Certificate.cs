@@ -89,7 +89,7 @@ namespace Jaldelio.NCryptoki
                     if (classID == certificateTypeID)
                         return certificateTypeName.Substring(4);
                 }
-                return "Unknown Class (" + String.Format("{0:X08x}", classID) + ")";
+                return "Unknown Class (" + String.Format("{0:X08}", classID) + ")";
             }
         }
     }

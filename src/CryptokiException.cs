@@ -63,7 +63,7 @@ namespace Jaldelio.NCryptoki
                 }
                 string strErr = new System.ComponentModel.Win32Exception(m_errcode).Message;
                 if (strErr.Equals(string.Empty))
-                    return "Unknown Error Code: " + string.Format("{0:X08x}", m_errcode);
+                    return "Unknown Error Code: " + string.Format("{0:X08}", m_errcode);
                 return strErr;
             }
         }

@@ -257,7 +257,7 @@ namespace Jaldelio.NCryptoki
                     if (m_class == classID)
                         return className.Substring(4);
                 }
-                return "Unknown Class (" + string.Format("{0:X08x}", this.m_class) + ")";
+                return "Unknown Class (" + string.Format("{0:X08}", this.m_class) + ")";
             }
         }
         #endregion
