@@ -91,7 +91,7 @@ namespace Jaldelio.NCryptoki
                 case CKO_HW_FEATURE:
                     return new HardwareFeature(hSession, hObject, cryptokichild);
                 default:
-                    return new CryptokiObject(hSession, hObject, cryptokichild);
+                    return new CryptokiObject(hSession, hObject, cryptokichild) { m_class = (int)objClass.AttributeValue };
             }
         }
 
@@ -119,7 +119,7 @@ namespace Jaldelio.NCryptoki
                 case Key.CKK_X9_42_DH:
                     return new X942DHPrivateKey(hSession, hObject, cryptokichild);
                 default:
-                    return new CryptokiObject(hSession, hObject, cryptokichild);
+                    return new PrivateKey(hSession, hObject, cryptokichild);
             }
         }
 
@@ -147,7 +147,7 @@ namespace Jaldelio.NCryptoki
                 case Key.CKK_X9_42_DH:
                     return new X942DHPublicKey(hSession, hObject, cryptokichild);
                 default:
-                    throw new CryptokiException(-3);
+                    return new PublicKey(hSession, hObject, cryptokichild);
             }
         }
 
@@ -168,7 +168,7 @@ namespace Jaldelio.NCryptoki
                 case Certificate.CKC_X_509_ATTR_CERT:
                     return new X509AttributeCertificate(hSession, hObject, cryptokichild);
                 default:
-                    throw new CryptokiException(-3);
+                    return new Certificate(hSession, hObject, cryptokichild);
             }
         }
         #endregion

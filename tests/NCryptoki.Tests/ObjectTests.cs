@@ -3,6 +3,7 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using Jaldelio.NCryptoki;
 using Xunit;
+using PublicKey = Jaldelio.NCryptoki.PublicKey;
 using X509Certificate = Jaldelio.NCryptoki.X509Certificate;
 
 namespace NCryptoki.Tests
@@ -44,17 +45,18 @@ namespace NCryptoki.Tests
             Assert.Equal(data.Handle, session.Objects.Find(Labelled("renamed")).Handle);
             Assert.Null(session.Objects.Find(Labelled("data")));
 
-            // an Ed25519 public key has no class here: finding it throws, and the search must still end
-            byte[] point = new byte[34];
-            point[0] = 0x04;
-            point[1] = 0x20;
-            Assert.Throws<CryptokiException>(() => session.Objects.Create(new CryptokiCollection {
-                new ObjectAttribute(ObjectAttribute.CKA_CLASS, CryptokiObject.CKO_PUBLIC_KEY),
-                new ObjectAttribute(ObjectAttribute.CKA_KEY_TYPE, 0x40),    // CKK_EC_EDWARDS
-                new ObjectAttribute(ObjectAttribute.CKA_LABEL, "ed25519"),
-                new ObjectAttribute(ObjectAttribute.CKA_ECDSA_PARAMS, new byte[] { 0x06, 0x03, 0x2B, 0x65, 0x70 }),
-                new ObjectAttribute(ObjectAttribute.CKA_EC_POINT, point) }));
-            Assert.Throws<CryptokiException>(() => session.Objects.Find(Labelled("ed25519")));
+            // Ed25519 keys have no classes of their own here: they come back as plain public and private keys
+            Key[] ed25519 = session.GenerateKeyPair(new Mechanism(0x1055, null),    // CKM_EC_EDWARDS_KEY_PAIR_GEN
+                new CryptokiCollection {
+                    new ObjectAttribute(ObjectAttribute.CKA_LABEL, "ed25519"),
+                    new ObjectAttribute(ObjectAttribute.CKA_ECDSA_PARAMS, new byte[] { 0x06, 0x03, 0x2B, 0x65, 0x70 }) },
+                new CryptokiCollection());
+            Assert.Equal(CryptokiObject.CKO_PRIVATE_KEY, Assert.IsType<PrivateKey>(ed25519[1]).Class);
+            PublicKey found = Assert.IsType<PublicKey>(session.Objects.Find(Labelled("ed25519")));
+            Assert.Equal(CryptokiObject.CKO_PUBLIC_KEY, found.Class);
+            Assert.Equal(0x40, found.KeyType);    // CKK_EC_EDWARDS
+            // a search that fails part way must still end
+            Assert.Throws<ArgumentOutOfRangeException>(() => session.Objects.Find(Labelled("renamed"), -1));
             Assert.Equal(data.Handle, session.Objects.Find(Labelled("renamed")).Handle);
 
             CryptokiObject copy = data.Copy(Labelled("copy"));
@@ -117,6 +119,13 @@ namespace NCryptoki.Tests
             Assert.Equal(dotnet.GetSerialNumber(), certificate.SerialNumber);
             Assert.Equal(new byte[] { 0x12 }, certificate.ID);
             Assert.Equal(dotnet.RawData, certificate.CertificateValue);
+            Certificate openPgp = Assert.IsType<Certificate>(session.Objects.Create(new CryptokiCollection {
+                new ObjectAttribute(ObjectAttribute.CKA_CLASS, CryptokiObject.CKO_CERTIFICATE),
+                new ObjectAttribute(ObjectAttribute.CKA_CERTIFICATE_TYPE, unchecked((int)0x80504750)),    // SoftHSM's CKC_OPENPGP
+                new ObjectAttribute(ObjectAttribute.CKA_SUBJECT, dotnet.SubjectName.RawData),
+                new ObjectAttribute(ObjectAttribute.CKA_VALUE, new byte[] { 0x99 }) }));
+            Assert.Equal(CryptokiObject.CKO_CERTIFICATE, openPgp.Class);
+            Assert.Equal("Unknown Class (80504750)", openPgp.CertificateTypeName);
 
             DSAParameters dsa = DSA.Create(1024).ExportParameters(true);
             DomainParameters domain = Assert.IsType<DomainParameters>(session.Objects.Create(new CryptokiCollection {
