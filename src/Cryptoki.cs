@@ -101,10 +101,11 @@ namespace Jaldelio.NCryptoki
             {
                 if (m_pCryptokiInfo == null)
                 {
-                    m_pCryptokiInfo = new CryptokiInfo();
-                    int nRet = m_cryptoki.C_GetInfo(m_pCryptokiInfo);
+                    CryptokiInfo info = new CryptokiInfo();
+                    int nRet = m_cryptoki.C_GetInfo(info);
                     if (nRet != 0)
                         throw new CryptokiException(nRet);
+                    m_pCryptokiInfo = info;
                 }
 
                 return m_pCryptokiInfo;

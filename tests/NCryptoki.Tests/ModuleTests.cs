@@ -34,10 +34,13 @@ namespace NCryptoki.Tests
         public void InitializeAndFinalizeAnswerAsTheModuleDoes()
         {
             Cryptoki cryptoki = m_hsm.Cryptoki;
+            Cryptoki other = new Cryptoki(SoftHsmFixture.ModulePath);
             Assert.Equal(CryptokiException.CKR_CRYPTOKI_ALREADY_INITIALIZED, cryptoki.Initialize());
             Assert.Equal(0, cryptoki.Finalize(IntPtr.Zero));
             Assert.Equal(CryptokiException.CKR_CRYPTOKI_NOT_INITIALIZED, cryptoki.Finalize(IntPtr.Zero));
+            Assert.Equal(CryptokiException.CKR_CRYPTOKI_NOT_INITIALIZED, Assert.Throws<CryptokiException>(() => other.Info).ErrorCode);
             Assert.Equal(0, cryptoki.Initialize());
+            Assert.Equal("SoftHSM", other.Info.ManufacturerID);
         }
 
         [Fact]
