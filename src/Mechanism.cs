@@ -448,7 +448,7 @@ namespace Jaldelio.NCryptoki
 				{
 					if(mi.Name.StartsWith("CKM_"))
 					{
-						string memberName=mi.Name.Replace("CKM_", string.Empty);
+						string memberName=mi.Name.Replace("CKM_", string.Empty).Replace("SHA_1", "SHA1");
 						if (t.GetProperty(memberName, System.Reflection.BindingFlags.Static|System.Reflection.BindingFlags.Public)==null)
 							continue;
 						Mechanism member=(Mechanism)t.InvokeMember(memberName, System.Reflection.BindingFlags.Static|System.Reflection.BindingFlags.Public|System.Reflection.BindingFlags.GetProperty, null, null, null);

@@ -115,7 +115,7 @@ namespace Jaldelio.NCryptoki
                         // this is a CKM static prop, let's get it and compare the value
                         // with _mechType to see if it matches, if it does -- return
                         // its name
-                        string propName = mi.Name.Replace( "CKM_", string.Empty );
+                        string propName = mi.Name.Replace( "CKM_", string.Empty ).Replace( "SHA_1", "SHA1" );
                         if( t.GetProperty( propName, BindingFlags.Public | BindingFlags.Static ) == null )
                             continue;
                         Mechanism mech = (Mechanism)t.InvokeMember(

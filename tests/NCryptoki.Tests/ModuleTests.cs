@@ -126,6 +126,7 @@ namespace NCryptoki.Tests
             Assert.Equal("RSA_PKCS_KEY_PAIR_GEN", rsa.MechanismName);
             Assert.Equal("SHA1_RSA_PKCS", mechanisms.FindMechanism(Mechanism.CKM_SHA1_RSA_PKCS).MechanismName);
             Assert.Equal("AES_KEY_GEN", mechanisms.FindMechanism(Mechanism.CKM_AES_KEY_GEN).MechanismName);
+            Assert.Equal("SHA1", mechanisms.FindMechanism(Mechanism.CKM_SHA_1).MechanismName);
             Assert.Equal("(Undefined Type 0x250)", mechanisms.FindMechanism(Mechanism.CKM_SHA256).MechanismName);
         }
 

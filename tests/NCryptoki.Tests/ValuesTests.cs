@@ -43,6 +43,7 @@ namespace NCryptoki.Tests
             Assert.Equal(Mechanism.CKM_SHA1_RSA_PKCS, mech.MechanismType);
             Assert.Null(mech.Parameter);
             Assert.Equal("SHA1_RSA_PKCS", mech.MechanismName);
+            Assert.Equal("SHA1", Mechanism.SHA1.MechanismName);
 
             mech.Set(Mechanism.CKM_AES_CBC_PAD, new byte[16]);
             Assert.Equal("AES_CBC_PAD", mech.MechanismName);
