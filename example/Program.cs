@@ -22,6 +22,12 @@ namespace Jaldelio.NCryptoki.Example
             SlotList slots = cryptoki.ActiveSlots;
             foreach (Slot slot in slots)
                 Console.WriteLine("Slot {0}: token \"{1}\"", slot.SlotID, slot.Token.Info.Label);
+            if (slots.Count == 0)
+            {
+                Console.Error.WriteLine("No slot holds a token");
+                cryptoki.Finalize(IntPtr.Zero);
+                return 1;
+            }
 
             Session session = slots[0].Token.OpenSession(Session.CKF_SERIAL_SESSION | Session.CKF_RW_SESSION);
             int rv = session.Login(Session.CKU_USER, args[1]);
